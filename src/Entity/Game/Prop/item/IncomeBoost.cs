@@ -1,0 +1,121 @@
+using Entity.Game.Prop.consumption;
+using Util;
+using UnityEngine;
+using Event = Module.Event;
+using Entity.Game.Base;
+using Debug = UnityEngine.Debug;
+
+namespace Entity.Game.Prop.item
+{
+    /// <summary>
+    /// Diamond-priced income multiplier that lasts DurationInSecond and survives restarts by
+    /// storing the remaining seconds.
+    /// </summary>
+    [CreateAssetMenu(menuName = "Idle Asset/Consumption/IncomeBoost")]
+    public class IncomeBoost : BaseConsumptionBuyThingByDiamond, IHolderProduct
+    {
+        public delegate void OnCountDown();
+        public long DurationInSecond;
+        [HideInInspector]
+        public IdleState State;
+        public float DeltaMultipler;
+        private TimerTask _timerTask;
+
+        public OnCountDown CountDown;
+
+        protected override void Buy(BuyResult buyResult)
+        {
+            // Diamond price is cast to int, so a fractional price is truncated.
+            GameManager.Instance.ChangeDiamond((int)(-price));
+            Apply();
+            buyResult.Invoke(true);
+        }
+
+        public override void Apply()
+        {
+            State.active = true;
+            // Apply resets the remaining time to the full duration, even when it is called from
+            // Load with a shorter remainder.
+            State.lastTime = DurationInSecond;
+            // The multiplier is applied here and undone by dividing at the end, so DeltaMultipler
+            // must not be zero.
+            GameManager.Instance.OperatorStatus.ChangeIdleMultipler(DeltaMultipler);
+
+            // Adds a handler on every Apply, so each activation subscribes again.
+            GameManager.Instance.PauseToResumeEvent += PauseToResume;
+            _timerTask = GameManager.Instance.CreateTimerTask();
+            _timerTask.CountFinish += OnLastTimeEnd;
+            // Set before the timer's Start runs, which reads TimeInSecond.
+            _timerTask.TimeInSecond = DurationInSecond;
+        }
+
+        private void PauseToResume(long offlineTimeInSecond)
+        {
+            _timerTask.UpdateLeftTime(offlineTimeInSecond);
+        }
+
+        public override void Load()
+        {
+            State = IdleTools.States.LoadBusinessState(name) ?? new IdleState{
+                active = false,
+                lastTime = -1
+            };
+            if (State.lastTime > 0)
+            {
+                long offlineSecond = (long)IdleTools.TimeTools.TimeSpentOffline().TotalSeconds;
+                Debug.Log("IncomeBoost offlineSecond = "+ offlineSecond);
+                // Subtracts the time spent offline from the saved remainder, so the boost resumes
+                // only when time is left over.
+                long leftSeconds = State.lastTime - offlineSecond;
+                if (leftSeconds > 0)
+                {
+                    State.lastTime = leftSeconds;
+                    Apply();
+                }
+                else
+                {
+					// leftSeconds is zero or negative here, so this product is never positive.
+					GameManager.Instance.deltaIncomeBoostMoney = (double)leftSeconds * GameManager.Instance.OperatorStatus.GameStatus.OfflineProductionSpeed;
+                }
+            }
+        }
+
+        private void OnLastTimeEnd()
+        {
+            State.active = false;
+            State.lastTime = -1;
+            // Dividing by the multiplier reverses the earlier multiply.
+            GameManager.Instance.OperatorStatus.ChangeIdleMultipler(1/DeltaMultipler);
+        }
+
+        public override void Save()
+        {
+            if(null != _timerTask)
+            {
+                // Save keeps the live remaining seconds, not the full duration, so Load can resume
+                // the boost.
+                State.lastTime = _timerTask.GetLeftTime();
+            }
+            IdleTools.States.SaveBusinessState(State, name);
+        }
+
+        public bool Actived()
+        {
+            return State.active;
+        }
+
+        public long LastTime()
+        {
+            // Returns the full duration, not the time left, and is used only to tell a timed item
+            // from a permanent one.
+            return DurationInSecond;
+        }
+
+        public TimerTask TimerTask()
+        {
+            return _timerTask;
+        }
+
+    }
+
+}
