@@ -1,7 +1,6 @@
 using System;
 using Entity.Game.Prop.item;
 using Entity.Game.Prop;
-using Event = Module.Event;
 using UnityEngine;
 
 /// <summary>

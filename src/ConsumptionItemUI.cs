@@ -61,12 +61,12 @@ public class ConsumptionItemUI : BaseShaderItem
 
         }
 
-        // Hold items show state or a countdown, while Touch items can be used again and again.
+        // Hold items show state or a countdown, while Consume items can be used again and again.
         if (CurConsumption.activeType == BaseConsumption.ActiveType.Hold)
         {
             this.RefreshButtonStatus();
         }
-        else if (CurConsumption.activeType == BaseConsumption.ActiveType.Touch)
+        else if (CurConsumption.activeType == BaseConsumption.ActiveType.Consume)
         {
             ActionButton.SetActive(true);
         }

@@ -368,22 +368,22 @@ public class GameManager : MonoBehaviour
         switch (id)
         {
             case "Desk":
-                _adornmentToggle.onDeskSpriteChanged(spriteName);
+                _adornmentToggle.onDeskSpriteChanged.Invoke(spriteName);
                 break;
             case "Hammer":
-                _adornmentToggle.onHammerSpriteChanged(spriteName);
+                _adornmentToggle.onHammerSpriteChanged.Invoke(spriteName);
                 break;
             case "Material":
-                _adornmentToggle.onMinerSpriteChanged(spriteName);
+                _adornmentToggle.onMinerSpriteChanged.Invoke(spriteName);
                 break;
             case "Background":
-                _adornmentToggle.onBackgroundSpriteChanged(spriteName);
+                _adornmentToggle.onBackgroundSpriteChanged.Invoke(spriteName);
                 break;
             case "Box":
-                _adornmentToggle.onChestSpriteChanged(spriteName);
+                _adornmentToggle.onChestSpriteChanged.Invoke(spriteName);
                 break;
             case "Hand":
-                _adornmentToggle.onHandChanged(spriteName);
+                _adornmentToggle.onHandChanged.Invoke(spriteName);
                 break;
         }
     }
@@ -393,19 +393,19 @@ public class GameManager : MonoBehaviour
         switch (id)
         {
             case "Hammer":
-                _adornmentToggle.showHammerShader();
+                _adornmentToggle.showHammerShader.Invoke();
                 break;
             case "Material":
-                _adornmentToggle.showMinerShader();
+                _adornmentToggle.showMinerShader.Invoke();
                 break;
             case "Box":
-                _adornmentToggle.showChestShader();
+                _adornmentToggle.showChestShader.Invoke();
                 break;
             case "Desk":
-                _adornmentToggle.showDeskShader();
+                _adornmentToggle.showDeskShader.Invoke();
                 break;
             case "Pet":
-                _adornmentToggle.showPetShader();
+                _adornmentToggle.showPetShader.Invoke();
                 break;
         }
     }
@@ -415,31 +415,31 @@ public class GameManager : MonoBehaviour
         switch (gamePackage.property_id)
         {
             case "game_miner_store_level_up":
-                _chestChangedListener.onChestChanged("Makemore_Img_Chest2", "Makemore_Img_Chest2_Cover");
+                _chestChangedListener.onChestChanged.Invoke("Makemore_Img_Chest2", "Makemore_Img_Chest2_Cover");
                 break;
             case "game_miner_golden_tool":
-                _hammerChangedListener.onHammerChanged("Makemore_Img_Gold axe ");
+                _hammerChangedListener.onHammerChanged.Invoke("Makemore_Img_Gold axe ");
                 break;
             case "game_miner_glasses":
-                _glassesChangedListener.onGlassesChanged(gamePackage.remain_time > 0);
+                _glassesChangedListener.onGlassesChanged.Invoke(gamePackage.remain_time > 0);
                 break;
         }
     }
 
     public void onShowHumanShader()
     {
-        _adornmentToggle.showHumanShader();
+        _adornmentToggle.showHumanShader.Invoke();
     }
 
     public void OnAdronmentApplied(string type, string param)
     {
-        _adornmentToggle.onCharacterDecorationChanged(type, param);
+        _adornmentToggle.onCharacterDecorationChanged.Invoke(type, param);
         onShowHumanShader();
     }
 
     public void OnPetApplied(bool applied)
     {
-        _adornmentToggle.onCatApplied(applied);
+        _adornmentToggle.onCatApplied.Invoke(applied);
     }
 
     public bool HasEnoughDiamond(int diamond)

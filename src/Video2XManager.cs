@@ -11,7 +11,7 @@ public class Video2XManager : MonoBehaviour,Dialog.BaseVideo2XDialog
 	public UILabel EarnCoins;
 
 	[HideInInspector]
-	public MoneyNumber.MoneyNumber Number;
+	public Libs.MoneyNumber.MoneyNumber Number;
 
 	[HideInInspector]
 	public CollectGold CollectGold;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LoginSuccess;
 using Entity;
 
 namespace Dialog {

@@ -14,7 +14,7 @@ namespace Dialog
 		[HideInInspector]
 		public string OfflineTimeStr;
 		[HideInInspector]
-		public MoneyNumber.MoneyNumber Number;
+		public Libs.MoneyNumber.MoneyNumber Number;
 
 
 

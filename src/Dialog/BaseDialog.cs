@@ -15,13 +15,13 @@ namespace Dialog
 			Debug.Log ("currentPanel ------> " + this.name);
 			// This is set in Awake, so a dialog created after another one overwrites the state,
 			// and closing either one resets it to Donald.
-			GameManager.Instance.CurrentPanel = TitleBar.CurrentPanel.Dialog;
+			GameManager.Instance.CurrentPanel = Entity.TitleBar.CurrentPanel.Dialog;
 
 		}
 
 		public void closeDialog ()
 		{
-			GameManager.Instance.CurrentPanel = TitleBar.CurrentPanel.Donald; 		
+			GameManager.Instance.CurrentPanel = Entity.TitleBar.CurrentPanel.Donald; 		
 
 			Destroy (gameObject);
 			Debug.Log ("closeDialog");

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using Util;
 using Money = Libs.MoneyNumber.MoneyNumber;

@@ -1,6 +1,5 @@
 using Entity.Game.Prop.consumption;
 using UnityEngine;
-using Event = Module.Event;
 using Util;
 using Entity.Game.Prop;
 using Entity.Prop;

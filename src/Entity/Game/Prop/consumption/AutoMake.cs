@@ -1,7 +1,6 @@
 using Entity.Game.Prop.consumption;
 using Entity.Game.Base;
 using UnityEngine;
-using Event = Module.Event;
 using Util;
 using Module;
 

@@ -1,7 +1,6 @@
 using Entity.Game.Prop.consumption;
 using Util;
 using UnityEngine;
-using Event = Module.Event;
 using Entity.Game.Base;
 using Debug = UnityEngine.Debug;
 

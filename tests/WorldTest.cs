@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh world for each test: no objects, an empty data folder, the test's own Android side
+/// (which records every call and answers a purchase only when the test says so).
+/// </summary>
+public abstract class WorldTest : IDisposable
+{
+    protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "idle-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly List<string> Android = new List<string>();
+    protected readonly List<object[]> AndroidArgs = new List<object[]>();
+    protected readonly List<string> Sounds = new List<string>();
+    protected readonly List<string> Logs = new List<string>();
+    protected readonly List<Exception> Exceptions = new List<Exception>();
+    /// <summary>When set, each purchase is answered at once with this result.</summary>
+    protected bool? PurchaseAnswer;
+
+    protected WorldTest()
+    {
+        EngineHost.Quit();
+        EngineHost.OnLog = Logs.Add;
+        EngineHost.OnSound = Sounds.Add;
+        EngineHost.OnException = Exceptions.Add;
+        EngineHost.Android = (className, method, args) =>
+        {
+            Android.Add(method);
+            AndroidArgs.Add(args);
+            if (method == "purchase" && PurchaseAnswer.HasValue) Answer((string)args[2], PurchaseAnswer.Value);
+            return null;
+        };
+        Host.Start(DataFolder, "Donald");
+    }
+
+    /// <summary>The Android side's answer to a purchase.</summary>
+    protected static void Answer(string productId, bool paid)
+    {
+        Host.Send("AppUnityBridge", "_OnPurchaseCallback", "{\"product_id\":\"" + productId + "\",\"result\":" + (paid ? "true" : "false") + "}");
+    }
+
+    /// <summary>Quits and starts again on the same data folder.</summary>
+    protected void Restart()
+    {
+        EngineHost.Quit();
+        Host.Start(DataFolder, "Donald");
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Quit();
+        if (Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);
+        Assert.Empty(Exceptions);
+    }
+}
