@@ -28,7 +28,7 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
             foreach (Type t in chain)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && Serializable(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && Serializable(f.FieldType))
                         list.Add(f);
             return cache[type] = list.ToArray();
         }
@@ -300,11 +300,12 @@ namespace UnityEngine
                 }
                 if (assembliesLoaded) break;
                 assembliesLoaded = true;
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().ToArray())
-                    foreach (AssemblyName r in a.GetReferencedAssemblies())
+                var names = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+                foreach (string dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                    if (!names.Contains(Path.GetFileNameWithoutExtension(dll)))
                         try
                         {
-                            Assembly.Load(r);
+                            Assembly.LoadFrom(dll);
                         }
                         catch (Exception)
                         {
