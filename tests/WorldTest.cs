@@ -44,6 +44,15 @@ public abstract class WorldTest : IDisposable
         Host.Send("AppUnityBridge", "_OnPurchaseCallback", "{\"product_id\":\"" + productId + "\",\"result\":" + (paid ? "true" : "false") + "}");
     }
 
+    /// <summary>Makes the last saved time lie that many seconds back, as if the app had been away.</summary>
+    protected void SetTimeAway(double seconds)
+    {
+        string dir = Path.Combine(DataFolder, "TimeState");
+        Directory.CreateDirectory(dir);
+        using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "LastTime.state"))))
+            w.Write("{\"Ticks\":" + DateTime.UtcNow.AddSeconds(-seconds).Ticks + "}");
+    }
+
     /// <summary>Quits and starts again on the same data folder.</summary>
     protected void Restart()
     {
