@@ -26,6 +26,7 @@ namespace UnityEngine
         {
             Application.dataPath = dataPath;
             Application.persistentDataPath = persistentDataPath;
+            Directory.CreateDirectory(persistentDataPath);
             PlayerPrefs.Forget();
         }
 
