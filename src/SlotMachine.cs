@@ -222,16 +222,16 @@ public class SlotMachine : MonoBehaviour
 			slotLineState2 = SLOT_STATE_IDLE;
 			slowDownOffsetLine2 = 0;
 		}
-		// Reel three stopping ends the whole spin, so it must be the last reel to reach zero
-		// speed.
+		// Reel three stopping ends the whole spin, once the first two reels have stopped too.
 		if (slowDownOffsetLine3 <= 0) {
 			if (slotLineState3 != SLOT_STATE_IDLE)
 				Singleton<SoundManager>.Instance.playSlotStop3 ();
 			slotLineState3 = SLOT_STATE_IDLE;
-			slotState = SLOT_STATE_IDLE;
-
 			slowDownOffsetLine3 = 0;
-			_stopLines = 0;
+			if (slowDownOffsetLine1 <= 0 && slowDownOffsetLine2 <= 0) {
+				slotState = SLOT_STATE_IDLE;
+				_stopLines = 0;
+			}
 			
 
 		}
