@@ -70,7 +70,7 @@ namespace UnityEngine
         {
             if (listType.IsArray) return Array.CreateInstance(Element(listType), count);
             var list = (IList)Activator.CreateInstance(listType);
-            for (int i = 0; i < count; i++) list.Add(null);
+            for (int i = 0; i < count; i++) list.Add(Element(listType).IsValueType ? Activator.CreateInstance(Element(listType)) : null);
             return list;
         }
 
