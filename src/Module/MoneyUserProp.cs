@@ -54,18 +54,19 @@ namespace Module
             _isBought = GamePackage != null && GamePackage.remain_time != 0;
             _propPriceObject.SetActive(!_isBought);
             _makemoreObject.SetActive(!_isBought);
+            _activeIconObject.SetActive(false);
+            _propCooldownObject.SetActive(false);
             if (_isBought)
             {
                 var isCooldown = GamePackage.remain_time > 0;
                 _activeIconObject.SetActive(!isCooldown);
-                _propCooldownObject.SetActive(isCooldown);
                 // Milliseconds are truncated to whole seconds, e.g. 90500 becomes 90. Timer reads
-                // this only in its Start, so a later Refresh does not restart a countdown that is
-                // already running.
+                // this when it is enabled, so each Refresh restarts the countdown from the new time.
                 _propCooldownObject.GetComponent<Timer>().TimeInSecond = (int) (GamePackage.remain_time / 1000);
                 // When the countdown ends, the package is fetched again, and the reply comes back
                 // through Refresh.
                 _propCooldownObject.GetComponent<Timer>().CountFinish = refreshPropStatus;
+                _propCooldownObject.SetActive(isCooldown);
 
                 _labelPropName.color = NGUIMath.HexToColor(0xF1C993FF);
                 _spriteItemBg.color = NGUIMath.HexToColor(0x513237FF);

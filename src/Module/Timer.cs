@@ -14,10 +14,10 @@ namespace Module
         public OnCountFinish CountFinish;
         
         // Use this for initialization
-        void Start ()
+        void OnEnable ()
         {
-            // TimeInSecond must be set before Start runs, because later changes only affect the
-            // loop counter and not the label.
+            // TimeInSecond must be set before the object is enabled, because later changes only
+            // affect the loop counter and not the label.
             _timeSpan = new TimeSpan(0,0,TimeInSecond);
             _labelCountDown = transform.GetComponent<UILabel>();
             UiUtils.formatTimeIntoLabel(_labelCountDown, _timeSpan);
