@@ -125,6 +125,7 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
         this.GoldSpin = dictionary["GoldSpin"];
         this._spinRewardList = dictionary["SpinRewardList"].GetComponent<IdleSpinRewardList>();
         this.RewardLabel = dictionary["RewardLabel"];
+        this.RewardLabel.GetComponent<TypewriterEffect>().onFinished.Add(new EventDelegate(new EventDelegate.Callback(this.RewardLabelShowEnd)));
         this.StartBtn.GetComponent<UIEventListener>().onPress = new UIEventListener.BoolDelegate(this.OnStartBtnPress);
         this.WheelContainer.onIdleSpinEnd = new WheelContainer.VoidDelegate(this.OnIdleSpinEnd);
         this._spinRewardList.onRewardListLoad = new IdleSpinRewardList.VoidDelegate(this.OnRewardListLoad);
@@ -181,7 +182,6 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
         MoneyNumber moneyNumber = this._normalReward * new MoneyNumber((double)((this._SpinStopPosition + 1) * ((this._idleSpinType != IdleSpin.IdleSpinType.gold) ? 1 : 10)));
         this.RewardLabel.SetActive(true);
         this.RewardLabel.GetComponent<UILabel>().text = moneyNumber.ToStringConvert();
-        this.RewardLabel.GetComponent<TypewriterEffect>().onFinished.Add(new EventDelegate(new EventDelegate.Callback(this.RewardLabelShowEnd)));
         // Only the free spin starts the cooldown, 43200 s (12 h); gold spins leave it untouched.
         if (this._idleSpinType == IdleSpin.IdleSpinType.normal)
         {
@@ -220,7 +220,7 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
     /// </summary>
     private void OnStartBtnPress(GameObject go, bool state)
     {
-        if (!this.FloatSpinBtn.isFree)
+        if (state && !this.FloatSpinBtn.isFree)
         {
             PurchaseInfo info = new PurchaseInfo
             {
@@ -251,7 +251,7 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
                 }
             });
         }
-        else
+        else if (this.FloatSpinBtn.isFree)
         {
             this.hideFlash();
         if (state && !this.WheelContainer._isRunning)
@@ -340,16 +340,13 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
     }
 
     /// <summary>
-    /// The Escape key closes the panel, much like the back button, but it does not reset
-    /// CurrentPanel or the cooldown callback.
+    /// The Escape key closes the panel as the back button does.
     /// </summary>
     private void Update()
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            this._titleBar.OnTitleBarLeftClick = null;
-            this._titleBar.changeTitleBarLeft(true);
-            Destroy(base.gameObject);
+            this.OnTitleBarLeftClick();
         }
     }
 
