@@ -58,10 +58,10 @@ public class FloatVideoBtn : FloatBtn.BaseFloatBtn , Module.IMoneyProp
 				p.sku = PropInfo.GameProduct.sku;
 				Util.AppUnityBridge.Instance._Purchase (p, null);
 			}else{
+				// Before refreshCount sets _lastTime: a running boost is extended (1), a new one doubles (2).
+				GameManager.Instance.OperatorStatus.ChangeIdleMultipler (_lastTime > 0 ? 1 : 2);
 				//设置倒计时 
 				refreshCount (this.GetLeftTime () + 4 * 60 * 60 <= GameManager.Instance.DonaldConfig.video_accelerate_time_limit * 60 * 60 ? this.GetLeftTime () + 4 * 60 * 60 : GameManager.Instance.DonaldConfig.video_accelerate_time_limit * 60 * 60);
-				// refreshCount has just set _lastTime, so a positive timer picks 1, else 2.
-				GameManager.Instance.OperatorStatus.ChangeIdleMultipler (_lastTime > 0 ? 1 : 2);
 				//好人用户 弹窗
 				ShowDoubleDialog ();
 			}
@@ -90,9 +90,18 @@ public class FloatVideoBtn : FloatBtn.BaseFloatBtn , Module.IMoneyProp
 		return PropInfo.GameProduct;
 	}
 
+	protected override void CountResume ()
+	{
+		// A boost resumed after a restart doubles the idle speed again, which is not saved.
+		GameManager.Instance.OperatorStatus.ChangeIdleMultipler (2);
+	}
+
 	protected override void CountFinishDown ()
 	{
-		// Runs when the timer ends and sets the idle multiplier to 0.5.
-		GameManager.Instance.OperatorStatus.ChangeIdleMultipler (0.5f);
+		// Runs when the timer ends and halves the idle multiplier a good user's boost doubled
+		// (a money user's countdown comes from the host and doubled nothing).
+		if (GameManager.Instance.IsGoodUser) {
+			GameManager.Instance.OperatorStatus.ChangeIdleMultipler (0.5f);
+		}
 	}
 }

@@ -80,6 +80,8 @@ namespace FloatBtn
 		}
 
 		private void loadData(){
+			// A countdown still running here is a resume: what it started stays applied.
+			bool counting = _lastTime > 0;
 			Entity.Game.FloatSpinCoolDownTime state = IdleTools.States.LoadState<Entity.Game.FloatSpinCoolDownTime>(this.gameObject.name, "CoolDownTime");
 			_lastTime = state != null ? state.LastTime : 0;
 
@@ -95,8 +97,16 @@ namespace FloatBtn
 				if (_lastTime > 0) {
 					//继续倒计时 
 					isFree = false;
+					if (!counting) {
+						CountResume ();
+					}
 					StartCount ();
 				}
+			} else if (counting) {
+				// The countdown ran out while away: it ends now, not where it stood at the pause.
+				StopCoroutine (_startCoroutine);
+				_timeSpan = TimeSpan.Zero;
+				CountFinish ();
 			} else {
 				//第二次进入
 				isFree = true;
@@ -144,6 +154,9 @@ namespace FloatBtn
 		}
 		//倒计时完成 执行
 		protected virtual void CountFinishDown(){
+		}
+		// Runs when a saved countdown goes on after a restart (not after a pause).
+		protected virtual void CountResume(){
 		}
 
 		public void Save(){

@@ -55,9 +55,9 @@ namespace Sample
                                         GameManager.Instance.DonaldConfig.video_accelerate_time_limit * 3600 : 
                                   obj.GetLeftTime () + 4 * 3600;
 
-                obj.refreshCount (tm_len);
-                // The idle multiplier becomes 1 while _lastTime is positive, otherwise 2.
+                // Before refreshCount sets _lastTime: a running boost is extended (1), a new one doubles (2).
                 GameManager.Instance.OperatorStatus.ChangeIdleMultipler (obj._lastTime > 0 ? 1 : 2);
+                obj.refreshCount (tm_len);
 
 
                 obj.ShowDoubleDialog ();
