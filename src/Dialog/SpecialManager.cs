@@ -82,7 +82,8 @@ namespace Dialog
 				costNow = _specialInfo.Discount;
 			} 
 
-			BeforePrice.text = "[s]  $" + costBefore + "   [/s]";
+			// A float sum printed to seven digits as Unity's runtime does ($7.98, not $7.9799995).
+			BeforePrice.text = "[s]  $" + costBefore.ToString ("G7") + "   [/s]";
 			NowPrice.text = "$ " + costNow;
 		}
 
