@@ -53,6 +53,7 @@ namespace Module
 
         public HammerHand HammerHand;
         private bool GamePause = false;
+        private Coroutine hammerCount;
 
         public Entity.Game.MinerGameStatus GameStatus
         {
@@ -175,10 +176,13 @@ namespace Module
                 return;
             }
 
-            // Manual mode for good users: coins accrue only while the hammer is held. Each start
-            // press launches a new loop.
+            // Manual mode for good users: coins accrue only while the hammer is tapped. The first
+            // press of a burst starts the one loop; later presses leave its wait running.
             GamePause = false;
-            StartCoroutine(CountOnHammerClick());
+            if (hammerCount == null)
+            {
+                hammerCount = StartCoroutine(CountOnHammerClick());
+            }
             gameStartEvent();
         }
 
@@ -186,11 +190,9 @@ namespace Module
         {
             while (!GamePause)
             {
-                // The flag is checked only after each one-second wait, so a loop can add one more
-                // tick after pausing. Overlapping loops add more than once per second.
+                // The end press stops this loop at once, so no tick comes after the pause.
                 yield return new WaitForSeconds(1);
-                // This path skips the capacity clamp and the full event in AddBoxCoins.
-                GameStatus.current_box_coins += GetCoinSpeed();
+                AddBoxCoins(GetCoinSpeed());
             }
         }
 
@@ -210,6 +212,8 @@ namespace Module
             }
 
             GamePause = true;
+            StopCoroutine(hammerCount);
+            hammerCount = null;
             OnGamePause();
         }
 
