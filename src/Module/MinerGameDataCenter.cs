@@ -391,7 +391,7 @@ namespace Module
                 }
 
                 it.Upgrade();
-                GameStatus.CurrentMoney -= it.CurrentCost();
+                GameManager.Instance.LoseMoney(it.CurrentCost());
             }
         }
 
