@@ -83,7 +83,7 @@ namespace Entity.Game.Base
 				var unlock = Unlocks [i];
 				// This fires for each unlock threshold crossed between the old and new level, so a
 				// multi-level jump can apply several unlocks in order. The last one crossed wins.
-				if (State.level - UpgradeInterval >= unlock.levelToUnlock && State.level - UpgradeInterval < Unlocks [i + 1].levelToUnlock && Unlocks [i + 1].levelToUnlock <= State.level) {
+				if (State.level - UpgradeInterval < Unlocks [i + 1].levelToUnlock && Unlocks [i + 1].levelToUnlock <= State.level) {
 					unlock = Unlocks [i + 1];
 					Singleton<SoundManager>.Instance.playCharacterUpgrade ();
 					iconSprite = unlock.sprite;
