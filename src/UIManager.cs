@@ -256,10 +256,12 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This only affects business items, and it has nothing to do after switching to another tab.
+    /// This only affects the business items and the chest entry, and it has nothing to do after
+    /// switching to another tab.
     /// </summary>
     public void RefreshCanBuyStatus()
     {
+        if (containerUi) containerUi.RefreshCanBuyStatus();
         foreach (BusinessItemUI element in businessUIElements)
         {
             element.RefreshCanBuyStatus();
