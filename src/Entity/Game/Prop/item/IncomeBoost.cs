@@ -26,6 +26,7 @@ namespace Entity.Game.Prop.item
         {
             // Diamond price is cast to int, so a fractional price is truncated.
             GameManager.Instance.ChangeDiamond((int)(-price));
+            State.lastTime = DurationInSecond;
             Apply();
             buyResult.Invoke(true);
         }
@@ -33,19 +34,17 @@ namespace Entity.Game.Prop.item
         public override void Apply()
         {
             State.active = true;
-            // Apply resets the remaining time to the full duration, even when it is called from
-            // Load with a shorter remainder.
-            State.lastTime = DurationInSecond;
             // The multiplier is applied here and undone by dividing at the end, so DeltaMultipler
             // must not be zero.
             GameManager.Instance.OperatorStatus.ChangeIdleMultipler(DeltaMultipler);
 
-            // Adds a handler on every Apply, so each activation subscribes again.
+            // Removed first, so the handler is held once however often Apply runs.
+            GameManager.Instance.PauseToResumeEvent -= PauseToResume;
             GameManager.Instance.PauseToResumeEvent += PauseToResume;
             _timerTask = GameManager.Instance.CreateTimerTask();
             _timerTask.CountFinish += OnLastTimeEnd;
             // Set before the timer's Start runs, which reads TimeInSecond.
-            _timerTask.TimeInSecond = DurationInSecond;
+            _timerTask.TimeInSecond = State.lastTime;
         }
 
         private void PauseToResume(long offlineTimeInSecond)
@@ -75,6 +74,9 @@ namespace Entity.Game.Prop.item
                 {
 					// leftSeconds is zero or negative here, so this product is never positive.
 					GameManager.Instance.deltaIncomeBoostMoney = (double)leftSeconds * GameManager.Instance.OperatorStatus.GameStatus.OfflineProductionSpeed;
+					// Ended while away: off, so the shop offers it again and later loads skip it.
+					State.active = false;
+					State.lastTime = -1;
                 }
             }
         }
