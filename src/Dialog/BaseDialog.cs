@@ -10,7 +10,7 @@ namespace Dialog
 	public class BaseDialog : MonoBehaviour
 	{
 		// Use this for initialization
-		void Awake ()
+		protected void Awake ()
 		{
 			Debug.Log ("currentPanel ------> " + this.name);
 			// This is set in Awake, so a dialog created after another one overwrites the state,

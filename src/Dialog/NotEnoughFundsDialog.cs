@@ -43,8 +43,9 @@ namespace Dialog
 
 		public delegate void VoidDelegate (BuyDiamond baseConsumption);
 
-		void Awake ()
+		new void Awake ()
 		{
+			base.Awake ();
 			// The handlers index into _baseConsumptions, which is filled in Start. If no pair was
 			// found, a click throws an index error.
 			Just.GetComponent<UIEventListener> ().onClick = delegate(GameObject go) {

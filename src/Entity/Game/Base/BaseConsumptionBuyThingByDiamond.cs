@@ -20,6 +20,9 @@ namespace Entity.Game.Base
 			// The backtick is shown as the diamond symbol in the label.
 			confirmDialog.BuyDesc = "Buy and use [acff30]" + this.consumptionName + "[-] for " + this.price + "` ?";
 			confirmDialog.OnConfirm = delegate {
+				// This runs first on both branches, so the confirm dialog always closes after one
+				// click, before a not-enough-funds dialog sets the current panel.
+				confirmDialog.closeDialog ();
 				// The price is cut to an int before the balance check.
 				if (GameManager.Instance.HasEnoughDiamond ((int)price)) {
 					// name here is the ScriptableObject asset name, not consumptionName.
@@ -50,8 +53,6 @@ namespace Entity.Game.Base
 					};
 
 				}
-				// This runs on both branches, so the confirm dialog always closes after one click.
-				confirmDialog.closeDialog ();
 			};
 			// This returns false so that Purchase does not call Buy at once; Buy runs only from
 			// OnConfirm.
