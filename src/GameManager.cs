@@ -90,6 +90,8 @@ public class GameManager : MonoBehaviour
         {
             CountOfflineReward(true);
             AppUnityBridge.Instance._CancelChestFullReminded();
+            // The tick that the pause turned off comes back, unless the idle spin panel keeps it off.
+            Singleton<SoundManager>.Instance.changeDonaldTick(CurrentPanel != CurrentPanel.IdleSpin);
         }
     }
 
@@ -104,6 +106,8 @@ public class GameManager : MonoBehaviour
             // Good users earn offline speed times seconds plus the boost, on cold start as well as
             // on resume.
             moneyReward = OperatorStatus.GameStatus.OfflineProductionSpeed * pauseToResumeTime + deltaIncomeBoostMoney;
+            // The boost's correction from Load belongs to this start only, not to later resumes.
+            deltaIncomeBoostMoney = new MoneyNumber();
             if (pauseToResume)
             {
                 if (PauseToResumeEvent != null)
