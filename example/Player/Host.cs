@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -30,10 +31,19 @@ public static class Host
         for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Frame();
     }
 
-    /// <summary>The object at a path, as UnitySendMessage and a touch find it.</summary>
+    /// <summary>
+    /// The object at a path, as UnitySendMessage and a touch find it. A number picks a child by
+    /// index, as a finger reaches any entry of a list whose entries share a name: "Items/Grid/2/Button".
+    /// </summary>
     public static GameObject Find(string path)
     {
-        return GameObject.Find(path) ?? throw new ArgumentException("No active object " + path);
+        Match m = Regex.Match(path, @"^(.+?)/(\d+)(?:/(.+))?$");
+        if (!m.Success) return GameObject.Find(path) ?? throw new ArgumentException("No active object " + path);
+        Transform t = Find(m.Groups[1].Value).transform;
+        int index = int.Parse(m.Groups[2].Value);
+        t = index < t.childCount ? t.GetChild(index) : null;
+        if (t != null && m.Groups[3].Success) t = t.Find(m.Groups[3].Value);
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : throw new ArgumentException("No active object " + path);
     }
 
     public static void Send(string path, string method, string argument)
