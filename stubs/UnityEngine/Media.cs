@@ -121,12 +121,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
-
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
     /// <summary>A listener kept in a view: a method name on a target object.</summary>
     [Serializable]
     public class PersistentCall
@@ -164,51 +158,27 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call)
-        {
-            listeners.Add(call);
-        }
-
         public void Invoke()
         {
             InvokeCalls();
-            foreach (UnityAction a in listeners.ToArray()) a();
         }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            listeners.Add(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             InvokeCalls(arg0);
-            foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
         }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
-
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            listeners.Add(call);
-        }
-
         public void Invoke(T0 arg0, T1 arg1)
         {
             InvokeCalls(arg0, arg1);
-            foreach (UnityAction<T0, T1> a in listeners.ToArray()) a(arg0, arg1);
         }
     }
 }

@@ -92,11 +92,6 @@ namespace UnityEngine
     {
         public Vector3 eulerAngles;
 
-        public static Quaternion identity
-        {
-            get { return new Quaternion(); }
-        }
-
         public static Quaternion Euler(Vector3 euler)
         {
             return new Quaternion { eulerAngles = euler };
@@ -218,11 +213,6 @@ namespace UnityEngine
             return Math.Min(a, b);
         }
 
-        public static float Max(float a, float b)
-        {
-            return Math.Max(a, b);
-        }
-
         public static float Clamp01(float value)
         {
             return value < 0 ? 0 : value > 1 ? 1 : value;
@@ -314,11 +304,6 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             Prefs[key] = JsonSerializer.SerializeToElement(value);
-            Save();
-        }
-
-        static void Save()
-        {
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(prefs));
         }
@@ -328,29 +313,9 @@ namespace UnityEngine
             return Prefs.ContainsKey(key);
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return Prefs.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
-        }
-
         public static void SetInt(string key, int value)
         {
             Set(key, value);
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Prefs.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Set(key, value);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Prefs.Remove(key)) Save();
         }
     }
 
