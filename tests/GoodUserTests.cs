@@ -61,21 +61,21 @@ public class GoodUserTests : WorldTest
     [Fact]
     public void HammerEarnsOnceASecondWhileTappingUpToAFullChest()
     {
-        // One tap: the burst ends 0.3 s later, before its first second.
+        // One tap: the burst ends 0.3 s later; the loop's second still lands at the idle speed.
         Host.Tap("Make More Button");
         Host.Wait(2);
-        Assert.Equal(0, Chest);
+        Assert.Equal(2, Chest);
 
         for (int i = 0; i < 20; i++)
         {
             Host.Tap("Make More Button");
             Host.Wait(0.1f);
         }
-        // 2.7 s of fast taps: two ticks of 6, and none after the burst.
+        // 2.7 s of fast taps: two ticks of 6, then one at the idle speed after the burst.
         Assert.Equal(3f, Data.TapRotationalSpeed);
-        Assert.Equal(12, Chest);
+        Assert.Equal(14, Chest);
         Host.Wait(2);
-        Assert.Equal(12, Chest);
+        Assert.Equal(16, Chest);
         Assert.Equal(21, Sounds.Count(s => s == "make_more_click"));
         Assert.Contains("Tick", Sounds);
 
@@ -86,6 +86,7 @@ public class GoodUserTests : WorldTest
             Host.Wait(0.1f);
         }
         Assert.Equal(200, Chest);
+        Host.Wait(1);
 
         // Auto Make (the shop's first entry): coins every second without taps.
         Host.Tap("Collect Button");

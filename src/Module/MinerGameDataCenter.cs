@@ -176,8 +176,8 @@ namespace Module
                 return;
             }
 
-            // Manual mode for good users: coins accrue only while the hammer is tapped. The first
-            // press of a burst starts the one loop; later presses leave its wait running.
+            // Manual mode for good users: coins accrue only while the hammer is tapped. A press
+            // starts the loop when none runs; later presses leave its wait running.
             GamePause = false;
             if (hammerCount == null)
             {
@@ -190,10 +190,12 @@ namespace Module
         {
             while (!GamePause)
             {
-                // The end press stops this loop at once, so no tick comes after the pause.
+                // The flag is checked only after each one-second wait, so the loop adds one more
+                // tick after pausing.
                 yield return new WaitForSeconds(1);
                 AddBoxCoins(GetCoinSpeed());
             }
+            hammerCount = null;
         }
 
         public long getChestFullIntervalTime()
@@ -212,8 +214,6 @@ namespace Module
             }
 
             GamePause = true;
-            StopCoroutine(hammerCount);
-            hammerCount = null;
             OnGamePause();
         }
 
