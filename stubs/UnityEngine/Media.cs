@@ -197,7 +197,7 @@ namespace UnityEngine.Networking
     /// <summary>Fetches a URL's bytes (a file:// URL or a server); done when SendWebRequest returns.</summary>
     public class UnityWebRequest
     {
-        static readonly HttpClient client = new HttpClient();
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly string url;
 
         UnityWebRequest(string url)
