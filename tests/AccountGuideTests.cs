@@ -12,17 +12,6 @@ using Xunit;
 /// <summary>J22 (account), J23 (guide) and J26 (the public calls that nothing in the code calls).</summary>
 public class AccountGuideTests : WorldTest
 {
-    static void StartGame(string userType)
-    {
-        Host.Send("DonaldPanel", "_CallChangeUserType", userType);
-        Host.Frame();
-    }
-
-    static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
-    }
-
     /// <summary>A 3x2 PNG written to the data folder, as a file:// URL.</summary>
     string Picture()
     {

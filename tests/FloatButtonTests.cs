@@ -18,7 +18,7 @@ public class FloatButtonTests : WorldTest
     [Fact]
     public void IdleSpinPaysTheFreeSpinThenOnePaidGoldSpin()
     {
-        Good();
+        StartGame();
         var money = new List<double>();
         GameManager.Instance.OnMoneyChanged += () => money.Add(Money());
         Host.Tap("Float/FloatSpinContainer/Button");
@@ -54,7 +54,7 @@ public class FloatButtonTests : WorldTest
     [InlineData(false)]
     public void BackClosesTheIdleSpinPanelAsTheTitleBarDoes(bool key)
     {
-        Good();
+        StartGame();
         Host.Tap("Float/FloatSpinContainer/Button");
         Host.Wait(1);
         Assert.Equal(CurrentPanel.IdleSpin, GameManager.Instance.CurrentPanel);
@@ -75,7 +75,7 @@ public class FloatButtonTests : WorldTest
     [Fact]
     public void VideoDoublesTheIdleSpeedUntilTheBoostEnds()
     {
-        Good();
+        StartGame();
         Host.Tap("Float/FloatX2VideoContainer/Button");
         Host.Frame();
         Assert.Equal("Watch", Text("DoublePanel(Clone)/WatchBtn/BtnText"));
@@ -111,7 +111,7 @@ public class FloatButtonTests : WorldTest
     [Fact]
     public void PauseThroughTheBoostEndsIt()
     {
-        Good();
+        StartGame();
         Host.Send("FloatX2VideoContainer", "playResult", Boost);
         Host.Wait(2);
         EngineHost.Pause(true);
@@ -131,11 +131,12 @@ public class FloatButtonTests : WorldTest
     [InlineData(48, 8 * 3600 + 10, 0)]
     public void BoostCapAndRestartLessTimeAway(int limitHours, int away, int left)
     {
-        Good();
+        StartGame();
         Host.Send("AppUnityBridge", "_InitDonaldConfig", "{\"video_accelerate_time_limit\":" + limitHours + "}");
         Host.Send("FloatX2VideoContainer", "playResult", Boost);
         Host.Send("FloatX2VideoContainer", "playResult", Boost);
-        RestartAway(away);
+        Restart(away);
+        StartGame();
         Assert.InRange(Button().GetLeftTime(), left - 2, left);
         Assert.Equal((left == 0, left == 0 ? 2 : 4), (Button().isFree, Speed()));
         Host.Wait(left + 1);
@@ -145,8 +146,7 @@ public class FloatButtonTests : WorldTest
     [Fact]
     public void MoneyUserVideoBuysThePropAndItsCountdownKeepsTheSpeed()
     {
-        Host.Send("DonaldPanel", "_CallChangeUserType", "MONEY");
-        Host.Frame();
+        StartGame("MONEY");
         Host.Send("AppUnityBridge", "_MinerStatusCallback", "{\"production_speed\":10,\"extra_coin_speed\":0,\"box_capacity\":1000,\"current_box_coins\":0}");
         Host.Send("AppUnityBridge", "_FetchPropListCallback", Props);
         Host.Tap("Float/FloatX2VideoContainer/Button");
@@ -168,7 +168,7 @@ public class FloatButtonTests : WorldTest
     [InlineData(2, 0, 50)]
     public void VideoResultForCollectAndComeback(int from, int money, int chest)
     {
-        Good();
+        StartGame();
         Host.Send("FloatX2VideoContainer", "playResult", "{\"playVideoFrom\":" + from + ",\"rewardNumber\":" + (money + chest) + "}");
         Assert.Equal((1000.0 + money, (double)chest), (Money(), MinerGameDataCenter.Instance.GameStatus.current_box_coins.ToDouble()));
         Assert.Contains("get_gold", Sounds);
@@ -180,7 +180,7 @@ public class FloatButtonTests : WorldTest
     [InlineData(true)]
     public void GoodUserSpecialBundle(bool paid)
     {
-        Good();
+        StartGame();
         Host.Tap("Float/FloatSpecialContainer/Button");
         Host.Frame();
         Assert.Equal(("Auto Collect", "$2.99"), (Text("Item0/Desc"), Text("Item0/Cost")));
@@ -201,8 +201,7 @@ public class FloatButtonTests : WorldTest
     [Fact]
     public void MoneyUserSpecialDealBuysItsSkuAndCountsDown()
     {
-        Host.Send("DonaldPanel", "_CallChangeUserType", "MONEY");
-        Host.Frame();
+        StartGame("MONEY");
         Host.Send("AppUnityBridge", "_FetchPropListCallback", Props);
         Host.Tap("Float/FloatSpecialContainer/Button");
         Host.Frame();
@@ -230,31 +229,8 @@ public class FloatButtonTests : WorldTest
         for (int i = 0; i < 20; i++) Assert.Equal(before + (i + 1) * reward / 20, money[i], 6);
     }
 
-    static void Good()
-    {
-        Host.Send("DonaldPanel", "_CallChangeUserType", "GOOD");
-        Host.Frame();
-    }
-
-    /// <summary>Quits (which saves), makes the time away, and starts the good user again.</summary>
-    void RestartAway(double seconds)
-    {
-        EngineHost.Quit();
-        SetTimeAway(seconds);
-        Host.Start(DataFolder, "Donald");
-        Good();
-    }
-
-    static void Back()
-    {
-        EngineHost.KeyUp(KeyCode.Escape);
-        Host.Frame();
-    }
-
     object[] Args(string method) => AndroidArgs[Android.LastIndexOf(method)];
     static double Money() => MinerGameDataCenter.Instance.GameStatus.CurrentMoney.ToDouble();
     static double Speed() => MinerGameDataCenter.Instance.GetCoinSpeed().ToDouble();
     static FloatVideoBtn Button() => Host.Find("FloatX2VideoContainer").GetComponent<FloatVideoBtn>();
-    static string Text(string path) => Host.Find(path).GetComponent<UILabel>().text;
-    static string Sprite(string path) => Host.Find(path).GetComponent<UISprite>().spriteName;
 }

@@ -10,22 +10,14 @@ public class GoodUserTests : WorldTest
 {
     public GoodUserTests()
     {
-        Good();
+        StartGame();
     }
 
     static MinerGameDataCenter Data => MinerGameDataCenter.Instance;
     static double Chest => Data.GameStatus.current_box_coins.ToDouble();
     static double Money => Data.GameStatus.CurrentMoney.ToDouble();
-    static string Text(string path) => Host.Find(path).GetComponent<UILabel>().text;
-    static string Sprite(string path) => Host.Find(path).GetComponent<UISprite>().spriteName;
     static bool Active(string path) => GameObject.Find(path) != null;
     static Transform Item(int index) => Host.Find("Items/Grid").transform.GetChild(index);
-
-    static void Good()
-    {
-        Host.Send("DonaldPanel", "_CallChangeUserType", "GOOD");
-        Host.Frame();
-    }
 
     /// <summary>A touch on an object that a path cannot single out (the n-th list entry).</summary>
     static void Touch(Transform t)
@@ -154,7 +146,7 @@ public class GoodUserTests : WorldTest
         Assert.Equal(("tab_icon_hammer4", "Makemore_Img_Hammer4"), (Sprite("Items/Grid/BussinessItem(Clone)/Icon"), Sprite("Scene/Hammer/Mask")));
 
         Restart();
-        Good();
+        StartGame();
         Host.Tap("tab2");
         Assert.Equal(("Lv.56", "Golden Hammer"), (Text("Items/Grid/BussinessItem(Clone)/Level"), Text("Items/Grid/BussinessItem(Clone)/Name")));
         Assert.Equal("Makemore_Img_Hammer4", Sprite("Scene/Hammer/Mask"));

@@ -42,11 +42,6 @@ public class MoneyUserTests : WorldTest
         return item.Find(child).gameObject.activeSelf;
     }
 
-    static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void MoneyUserGameRunsOnHostAnswers()
     {

@@ -18,11 +18,6 @@ public class PagesTests : WorldTest
         return Host.Find(path).transform;
     }
 
-    static string Sprite(string path)
-    {
-        return Host.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     [Fact]
     public void J1_OpeningWheelPaysTwentyCoinsThenEnds()
     {

@@ -11,21 +11,6 @@ using Xunit;
 /// <summary>J15 (the shop), J16 (saving, offline earnings, the back key) and J21 (the host's commands).</summary>
 public class ShopSaveTests : WorldTest
 {
-    static void StartGame(string userType = "GOOD")
-    {
-        Host.Send("DonaldPanel", "_CallChangeUserType", userType);
-        Host.Frame();
-    }
-
-    /// <summary>Quits (which saves), makes the time away, and starts the game again.</summary>
-    void RestartAway(double seconds, string userType = "GOOD")
-    {
-        EngineHost.Quit();
-        SetTimeAway(seconds);
-        Host.Start(DataFolder, "Donald");
-        StartGame(userType);
-    }
-
     void ResumeAway(double seconds)
     {
         EngineHost.Pause(true);
@@ -42,17 +27,6 @@ public class ShopSaveTests : WorldTest
     static void Buy(int index)
     {
         UICamera.Notify(Entry(index).Find("Button").gameObject, "OnClick", null);
-    }
-
-    static void Back()
-    {
-        EngineHost.KeyUp(KeyCode.Escape);
-        Host.Frame();
-    }
-
-    static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
     }
 
     static bool Shown(Transform entry, string child)
@@ -121,7 +95,8 @@ public class ShopSaveTests : WorldTest
         Assert.Equal("3:59:59", CoolDown());
 
         // 14399 s left, 1000 s away: 13399, and a second later 3:43:18.
-        RestartAway(1000);
+        Restart(1000);
+        StartGame();
         Host.Wait(1.05f);
         Assert.Equal("3:43:18", CoolDown());
         Assert.Equal(4, MinerGameDataCenter.Instance.GetCoinSpeed().ToDouble());
@@ -137,7 +112,8 @@ public class ShopSaveTests : WorldTest
         Assert.Equal("3:58:18", CoolDown());
 
         // Ended while away at a restart: later resumes still earn.
-        RestartAway(20000);
+        Restart(20000);
+        StartGame();
         Assert.True(Shown(Entry(3), "Button"));
         Host.Tap("Collect Button");
         ResumeAway(30);
@@ -252,7 +228,11 @@ public class ShopSaveTests : WorldTest
             Host.Send("AppUnityBridge", "_MinerStatusCallback", "{\"production_speed\":2,\"extra_coin_speed\":1,\"box_capacity\":1000,\"current_box_coins\":0}");
         double before = Chest;
         if (resume) ResumeAway(away);
-        else RestartAway(away, userType);
+        else
+        {
+            Restart(away);
+            StartGame(userType);
+        }
         Assert.Contains("offline second = " + away + " ;offline reward = " + reward, Logs);
         if (resume || userType == "GOOD") Assert.Equal(before + reward, Chest);
         Assert.Equal(panel, GameObject.Find("BackVideo2XPanel(Clone)") != null);

@@ -11,8 +11,7 @@ public class UserTypeTests : WorldTest
     [InlineData("rich", null)]
     public void UserTypeAddsItsGame(string userType, string game)
     {
-        Host.Send("DonaldPanel", "_CallChangeUserType", userType);
-        Host.Frame();
+        StartGame(userType);
 
         Transform panel = Host.Find("DonaldPanel").transform;
         Assert.Equal(game == null ? 0 : 1, panel.childCount);
@@ -32,8 +31,7 @@ public class UserTypeTests : WorldTest
     [Fact]
     public void GoodUserStartsNewAndRestartKeepsWhatWasSaved()
     {
-        Host.Send("DonaldPanel", "_CallChangeUserType", "GOOD");
-        Host.Frame();
+        StartGame();
 
         Transform grid = Host.Find("Items/Grid").transform;
         Assert.Equal(MinerGameDataCenter.Instance.Consumptions.Count, grid.childCount);
@@ -53,8 +51,7 @@ public class UserTypeTests : WorldTest
         PurchaseAnswer = true;
         UICamera.Notify(Host.Find("Items/Grid").transform.GetChild(1).Find("Button").gameObject, "OnClick", null);
         Restart();
-        Host.Send("DonaldPanel", "_CallChangeUserType", "GOOD");
-        Host.Frame();
+        StartGame();
 
         Assert.Equal("980", Text("TitleBar/CoinValue"));
         Assert.Equal("300 `", Text("Money"));
@@ -65,8 +62,4 @@ public class UserTypeTests : WorldTest
         Assert.True(autoCollect.Find("ActivedMark").gameObject.activeSelf);
     }
 
-    static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
-    }
 }

@@ -53,12 +53,31 @@ public abstract class WorldTest : IDisposable
             w.Write("{\"Ticks\":" + DateTime.UtcNow.AddSeconds(-seconds).Ticks + "}");
     }
 
-    /// <summary>Quits and starts again on the same data folder.</summary>
-    protected void Restart()
+    /// <summary>Quits (which saves), lets the time go by, and starts again on the same data folder.</summary>
+    protected void Restart(double secondsAway = 0)
     {
         EngineHost.Quit();
+        SetTimeAway(secondsAway);
         Host.Start(DataFolder, "Donald");
     }
+
+    /// <summary>The host's message that puts the game of a user type under DonaldPanel.</summary>
+    protected static void StartGame(string userType = "GOOD")
+    {
+        Host.Send("DonaldPanel", "_CallChangeUserType", userType);
+        Host.Frame();
+    }
+
+    /// <summary>The Android back key.</summary>
+    protected static void Back()
+    {
+        EngineHost.KeyUp(KeyCode.Escape);
+        Host.Frame();
+    }
+
+    protected static string Text(string path) => Host.Find(path).GetComponent<UILabel>().text;
+
+    protected static string Sprite(string path) => Host.Find(path).GetComponent<UISprite>().spriteName;
 
     public void Dispose()
     {
