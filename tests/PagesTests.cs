@@ -199,6 +199,19 @@ public class PagesTests : WorldTest
         Assert.NotNull(GameObject.Find("StaticAssets/GameSound"));
     }
 
+    [Fact]
+    public void J7_BackFromAMiniGameKeepsOneBridgeThatPurchaseAnswersReach()
+    {
+        Load("Spin");
+        Load("Donald");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Util.StaticAssets>());
+        Assert.Equal(1, Android.Count(a => a == "init"));
+        StartGame();
+        PurchaseAnswer = true;
+        Host.Tap("Items/Grid/1/Button");
+        Assert.True(Host.Find("Items/Grid/1/ActivedMark").activeSelf);
+    }
+
     [Theory]
     [InlineData("Spin", "GameStart", "SpinBeginToRotate", null, typeof(ArgumentNullException))]
     [InlineData("Spin", "GameStart", "SpinBeginToStop", null, typeof(ArgumentNullException))]
