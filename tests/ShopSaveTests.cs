@@ -85,6 +85,20 @@ public class ShopSaveTests : WorldTest
     }
 
     [Fact]
+    public void AutoMakeShortOfCoinsBuysNothing()
+    {
+        StartGame();
+        Host.Tap("tab3");
+        Host.Tap("Items/Grid/1/BuyButton");
+        Host.Tap("tab4");
+        Buy(0);
+        Host.Wait(2.5f);
+        Assert.Equal(("200", 0d), (Text("TitleBar/CoinValue"), Chest));
+        Assert.False(Shown(Entry(0), "ActivedMark"));
+        Assert.False(PlayerPrefs.HasKey("auto_make"));
+    }
+
+    [Fact]
     public void IncomeBoostGoesOnWithTheTimeLeftAfterRestartAndResume()
     {
         StartGame();

@@ -17,14 +17,13 @@ namespace Entity.Game.Prop.consumption
 
         protected override bool Read2Buy(BuyResult buyResult)
         {
-            return true;
+            return GameManager.Instance.HasEnoughMoney((double)price);
         }
 
         protected override void Buy(BuyResult buyResult)
         {
             AppUnityBridge.Instance._TrackBuyGoods(name,1, price);
-            // The coin price is taken straight away; Read2Buy always returning true means no
-            // balance check is made here.
+            // The coin price is taken straight away; Read2Buy has checked the balance.
             GameManager.Instance.LoseMoney((double)price);
             PlayerPrefs.SetInt("auto_make", 1);
             Apply();
