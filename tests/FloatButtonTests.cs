@@ -199,6 +199,20 @@ public class FloatButtonTests : WorldTest
     }
 
     [Fact]
+    public void PaidSpecialBundleClosesSoTheBackKeyQuits()
+    {
+        StartGame();
+        PurchaseAnswer = true;
+        Host.Tap("Float/FloatSpecialContainer/Button");
+        Host.Frame();
+        Host.Tap("SpecialPanel(Clone)/BuyBtn");
+        Host.Frame();
+        Assert.Null(GameObject.Find("SpecialPanel(Clone)"));
+        Back();
+        Assert.Contains("quitUnityActivity", Android);
+    }
+
+    [Fact]
     public void MoneyUserSpecialDealBuysItsSkuAndCountsDown()
     {
         StartGame("MONEY");

@@ -132,7 +132,7 @@ namespace Dialog
 				foreach (BaseConsumption consumption in SpecialConsumptions) {
 					consumption.Apply ();
 				}
-				Destroy (gameObject);
+				closeDialog ();
 			}
 		}
 
