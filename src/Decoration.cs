@@ -45,24 +45,24 @@ public class Decoration : BaseProp
 			GameManager.Instance.OnAdronmentApplied (id, (State.level > 0).ToString());
 		}
 		curRevenue = countRevenue (State.level);
-		// At setup the full revenue is applied. OnUpgrade later applies only the delta, so
-		// ApplyById must add up across calls.
+		// At setup the full revenue is applied. OnUpgrade later swaps the old level's factor for
+		// the new one's, so the multipliers match a setup at that level.
 		ApplyById (curRevenue.ToFloat ());
 		CountNextLevelValue ();
 	}
 
-	public void ApplyById (float applyRevenue)
+	public void ApplyById (float applyRevenue, float appliedRevenue = 0)
 	{
 		switch (id) {
 			case "Pet":
-					GameManager.Instance.OperatorStatus.ChangeIdleMultipler (1 + applyRevenue);	
+					GameManager.Instance.OperatorStatus.ChangeIdleMultipler ((1 + applyRevenue) / (1 + appliedRevenue));	
 					break;
 			case "Glasses":
-					GameManager.Instance.OperatorStatus.ChangeTapMultiplier (1 + applyRevenue);	
+					GameManager.Instance.OperatorStatus.ChangeTapMultiplier ((1 + applyRevenue) / (1 + appliedRevenue));	
 					break;
 			case "Hat":
-					// A Hat cuts costs by applyRevenue, and the factor passed is never below 0.
-					GameManager.Instance.OperatorStatus.ChangeCostMultiplier (Math.Max (0, 1 - applyRevenue));
+					// A Hat cuts costs by applyRevenue, and its factor is never below 0 (once 0, it stays).
+					GameManager.Instance.OperatorStatus.ChangeCostMultiplier (appliedRevenue < 1 ? Math.Max (0, 1 - applyRevenue) / (1 - appliedRevenue) : 1);
 					break;
 		}
 	}
@@ -77,9 +77,9 @@ public class Decoration : BaseProp
 
 	protected override void OnUpgrade ()
 	{
-		// Only the increment is applied, followed by the cost, which is the price of the level
-		// just bought. Only then is the next level computed.
-		ApplyById (deltaRevenue.ToFloat ());
+		// The new level's factor replaces the old one's, followed by the cost, which is the price
+		// of the level just bought. Only then is the next level computed.
+		ApplyById ((curRevenue + deltaRevenue).ToFloat (), curRevenue.ToFloat ());
 		GameManager.Instance.LoseMoney (curCost);
 		curRevenue += deltaRevenue;
 		CountNextLevelValue ();

@@ -203,6 +203,21 @@ public class GoodUserTests : WorldTest
     }
 
     [Fact]
+    public void DecorationUpgradesGiveTheMultipliersARestartGives()
+    {
+        AddMoney(1e6);
+        Host.Tap("tab3");
+        foreach (int i in new[] { 0, 0, 0, 1, 1, 2, 2 })
+            Touch(Item(i).Find(Data.Decorations[i].State.level == 0 ? "BuyButton" : "Button"));
+        for (int run = 0; run < 2; run++, Restart(), StartGame())
+        {
+            Assert.Equal(1.3, Data.IdleRevenueMultiplier, 5);
+            Assert.Equal(3 * 1.4, Data.TapRevenueMultiplier, 5);
+            Assert.Equal(0.96, Data.CostMultiplier, 5);
+        }
+    }
+
+    [Fact]
     public void BusinessLooksReachTheSceneWithTheirFlashes()
     {
         Host.Tap("tab2");
