@@ -20,6 +20,12 @@ public class Character : BaseProp
 		return new MoneyNumber (cost) * GameManager.Instance.OperatorStatus.CostMultiplier;
 	}
 
+	public override MoneyNumber CurrentCost ()
+	{
+		// Read at each call, so a Hat bought or upgraded later lowers it too.
+		return countCost ();
+	}
+
 	protected override bool DefaultActive ()
 	{
 		return false;

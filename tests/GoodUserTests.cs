@@ -218,6 +218,23 @@ public class GoodUserTests : WorldTest
     }
 
     [Fact]
+    public void HatLowersTheCharacterCostShownAndTaken()
+    {
+        AddMoney(20000);
+        Host.Tap("tab3");
+        Touch(Item(2).Find("BuyButton"));
+        Touch(Item(2).Find("Button"));
+        for (int run = 0; run < 2; run++, Restart(), StartGame())
+        {
+            Host.Tap("tab1");
+            Assert.Equal("2400 &", Item(1).Find("Button/Cost").GetComponent<UILabel>().text);
+        }
+        Host.Tap("tab1");
+        Touch(Item(1).Find("Button"));
+        Assert.Equal(21000 - 3000 - 7500 - 2400, Money, 2);
+    }
+
+    [Fact]
     public void BusinessLooksReachTheSceneWithTheirFlashes()
     {
         Host.Tap("tab2");

@@ -73,7 +73,7 @@ namespace Entity.Game.Base
 
 		public void Upgrade ()
 		{
-			AppUnityBridge.Instance._TrackBuyGoods(this.id,this.UpgradeInterval,this.curCost.ToDouble());
+			AppUnityBridge.Instance._TrackBuyGoods(this.id,this.UpgradeInterval,this.CurrentCost().ToDouble());
 			GameManager.Instance.onShowCharactorShader (id);
 			Singleton<SoundManager>.Instance.playBuyUpgrade ();
 			// The level rises by UpgradeInterval, which CountSupportSkipLevel may have raised
@@ -113,7 +113,7 @@ namespace Entity.Game.Base
 			
 		}
 
-		public MoneyNumber CurrentCost ()
+		public virtual MoneyNumber CurrentCost ()
 		{
 			return curCost;
 		}
