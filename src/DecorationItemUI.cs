@@ -93,8 +93,7 @@ public class DecorationItemUI : Entity.Game.Prop.item.BaseShaderItem
 			templete = Revenue_Idle_Templete;
 			break;
 		}
-		// Subscribes to the money event without a matching unsubscribe in this class, so each call
-		// adds another handler.
+		// Removed again in OnDestroy, so a destroyed entry is not refreshed.
 		UIEventListener.Get(actionButton).onClick = Upgrade;
 		GameManager.Instance.OnMoneyChanged += RefreshCanBuyStatus;
 
@@ -119,8 +118,8 @@ public class DecorationItemUI : Entity.Game.Prop.item.BaseShaderItem
 
 			buyCostLabel.text = Info.CurrentCost ().ToString () + " &";
 			UISprite bg = BuyButton.GetComponent<UISprite>();
-			// The buy button's click is only wired while money suffices; it is not rewired when
-			// money changes later.
+			// The buy button's click is only wired while money suffices; RefreshCanBuyStatus
+			// rewires it when money changes.
 			if (GameManager.Instance.HasEnoughMoney(Info.CurrentCost())) { 
 				bg.spriteName = SPRITE_ENABLE;
 				UIEventListener.Get(BuyButton).onClick = Upgrade;
@@ -147,12 +146,19 @@ public class DecorationItemUI : Entity.Game.Prop.item.BaseShaderItem
 
     #region 私有方法
 
+    void OnDestroy()
+    {
+        GameManager.Instance.OnMoneyChanged -= RefreshCanBuyStatus;
+    }
+
     /// <summary>
     /// 刷新是否能够升级
     /// </summary>
     void RefreshCanBuyStatus()
     {
-        // Runs on every money change so the upgrade background tracks affordability.
+        // Runs on every money change so the buy button and the upgrade background track
+        // affordability.
+        RefreshLevelStatic();
         if (GameManager.Instance.HasEnoughMoney(Info.CurrentCost()))
         {
             ButtonBackground.spriteName = SPRITE_ENABLE;

@@ -235,6 +235,17 @@ public class GoodUserTests : WorldTest
     }
 
     [Fact]
+    public void DecorationBuyButtonFollowsTheMoneyWhileTheTabIsOpen()
+    {
+        Host.Tap("tab3");
+        Assert.Equal("tab_item_upgrade_disable", Item(0).Find("BuyButton").GetComponent<UISprite>().spriteName);
+        AddMoney(100000);
+        Assert.Equal("tab_item_upgrade_able", Item(0).Find("BuyButton").GetComponent<UISprite>().spriteName);
+        Touch(Item(0).Find("BuyButton"));
+        Assert.Equal(1, Data.Decorations[0].State.level);
+    }
+
+    [Fact]
     public void BusinessLooksReachTheSceneWithTheirFlashes()
     {
         Host.Tap("tab2");
