@@ -246,6 +246,20 @@ public class GoodUserTests : WorldTest
     }
 
     [Fact]
+    public void GlassesAndACharacterChangeFlashTheActiveHuman()
+    {
+        AddMoney(10000);
+        Host.Tap("tab3");
+        Host.Wait(0.5f);
+        Touch(Item(1).Find("BuyButton"));
+        Assert.True(Active("Humans/Worker/Light"));
+        Host.Wait(0.5f);
+        Host.Tap("tab1");
+        Touch(Item(1).Find("Button"));
+        Assert.True(Active("Humans/Foreman/Light") && !Active("Humans/Worker/Light"));
+    }
+
+    [Fact]
     public void BusinessLooksReachTheSceneWithTheirFlashes()
     {
         Host.Tap("tab2");

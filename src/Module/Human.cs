@@ -18,12 +18,12 @@ namespace Module
 
         public void OnCharacterDecorationChanged(string type, string param)
         {
-            // Every decoration type overwrites currentParam, so after a Glasses or Hat change
-            // showLight no longer matches the name.
-            currentParam = param;
+            // Only a character change sets currentParam, so showLight still matches the name after
+            // a Glasses or Hat change.
             switch (type)
             {
                 case "Character":
+                    currentParam = param;
                     gameObject.SetActive(CharacterName.Equals(param));
                     break;
                 case "Glasses":
