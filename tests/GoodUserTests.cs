@@ -203,6 +203,63 @@ public class GoodUserTests : WorldTest
     }
 
     [Fact]
+    public void DecorationUpgradesGiveTheMultipliersARestartGives()
+    {
+        AddMoney(1e6);
+        Host.Tap("tab3");
+        foreach (int i in new[] { 0, 0, 0, 1, 1, 2, 2 })
+            Touch(Item(i).Find(Data.Decorations[i].State.level == 0 ? "BuyButton" : "Button"));
+        for (int run = 0; run < 2; run++, Restart(), StartGame())
+        {
+            Assert.Equal(1.3, Data.IdleRevenueMultiplier, 5);
+            Assert.Equal(3 * 1.4, Data.TapRevenueMultiplier, 5);
+            Assert.Equal(0.96, Data.CostMultiplier, 5);
+        }
+    }
+
+    [Fact]
+    public void HatLowersTheCharacterCostShownAndTaken()
+    {
+        AddMoney(20000);
+        Host.Tap("tab3");
+        Touch(Item(2).Find("BuyButton"));
+        Touch(Item(2).Find("Button"));
+        for (int run = 0; run < 2; run++, Restart(), StartGame())
+        {
+            Host.Tap("tab1");
+            Assert.Equal("2400 &", Item(1).Find("Button/Cost").GetComponent<UILabel>().text);
+        }
+        Host.Tap("tab1");
+        Touch(Item(1).Find("Button"));
+        Assert.Equal(21000 - 3000 - 7500 - 2400, Money, 2);
+    }
+
+    [Fact]
+    public void DecorationBuyButtonFollowsTheMoneyWhileTheTabIsOpen()
+    {
+        Host.Tap("tab3");
+        Assert.Equal("tab_item_upgrade_disable", Item(0).Find("BuyButton").GetComponent<UISprite>().spriteName);
+        AddMoney(100000);
+        Assert.Equal("tab_item_upgrade_able", Item(0).Find("BuyButton").GetComponent<UISprite>().spriteName);
+        Touch(Item(0).Find("BuyButton"));
+        Assert.Equal(1, Data.Decorations[0].State.level);
+    }
+
+    [Fact]
+    public void GlassesAndACharacterChangeFlashTheActiveHuman()
+    {
+        AddMoney(10000);
+        Host.Tap("tab3");
+        Host.Wait(0.5f);
+        Touch(Item(1).Find("BuyButton"));
+        Assert.True(Active("Humans/Worker/Light"));
+        Host.Wait(0.5f);
+        Host.Tap("tab1");
+        Touch(Item(1).Find("Button"));
+        Assert.True(Active("Humans/Foreman/Light") && !Active("Humans/Worker/Light"));
+    }
+
+    [Fact]
     public void BusinessLooksReachTheSceneWithTheirFlashes()
     {
         Host.Tap("tab2");
