@@ -103,11 +103,7 @@ public class GameManager : MonoBehaviour
         MoneyNumber moneyReward = new MoneyNumber();
         if (IsGoodUser)
         {
-            // Good users earn offline speed times seconds plus the boost, on cold start as well as
-            // on resume.
-            moneyReward = OperatorStatus.GameStatus.OfflineProductionSpeed * pauseToResumeTime + deltaIncomeBoostMoney;
-            // The boost's correction from Load belongs to this start only, not to later resumes.
-            deltaIncomeBoostMoney = new MoneyNumber();
+            // Before the reward: a boost that ended while away sets its correction here.
             if (pauseToResume)
             {
                 if (PauseToResumeEvent != null)
@@ -115,6 +111,11 @@ public class GameManager : MonoBehaviour
                     PauseToResumeEvent(pauseToResumeTime);
                 }
             }
+            // Good users earn offline speed times seconds plus the boost, on cold start as well as
+            // on resume.
+            moneyReward = OperatorStatus.GameStatus.OfflineProductionSpeed * pauseToResumeTime + deltaIncomeBoostMoney;
+            // The boost's correction belongs to this count only, not to later resumes.
+            deltaIncomeBoostMoney = new MoneyNumber();
             // The 2x reward panel only appears after at least one minute away.
             if (pauseToResumeTime >= 60)
             {

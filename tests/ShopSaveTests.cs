@@ -120,6 +120,27 @@ public class ShopSaveTests : WorldTest
         Assert.Equal(60, Chest);
     }
 
+    /// <summary>A boost with 14399 s left, away 26 h 4 s: the reward pays 14399 s boosted and the rest at the normal speed.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BoostEndingAwayPaysBothSpeeds(bool resume)
+    {
+        StartGame();
+        Host.Send("AppUnityBridge", "_ChangeDiamonds", "150");
+        Buy(3);
+        Host.Tap("BuyConfirmDialog(Clone)/ConfirmBtn");
+        Host.Wait(1.05f);
+        if (resume) ResumeAway(26 * 3600 + 4);
+        else
+        {
+            Restart(26 * 3600 + 4);
+            StartGame();
+        }
+        Host.Frame();
+        Assert.Equal(14399 * 4 + (26 * 3600 + 4 - 14399) * 2, Host.Find("BackVideo2XPanel(Clone)").GetComponent<Dialog.BackVideo2XManager>().Number.ToDouble());
+    }
+
     static string CoolDown()
     {
         return Entry(3).Find("CoolDown").GetComponent<UILabel>().text;

@@ -49,6 +49,11 @@ namespace Entity.Game.Prop.item
 
         private void PauseToResume(long offlineTimeInSecond)
         {
+            long leftSeconds = _timerTask.GetLeftTime() - offlineTimeInSecond;
+            if (State.active && leftSeconds < 0)
+            {
+                EndedAway(leftSeconds);
+            }
             _timerTask.UpdateLeftTime(offlineTimeInSecond);
         }
 
@@ -72,13 +77,18 @@ namespace Entity.Game.Prop.item
                 }
                 else
                 {
-					// leftSeconds is zero or negative here, so this product is never positive.
-					GameManager.Instance.deltaIncomeBoostMoney = (double)leftSeconds * GameManager.Instance.OperatorStatus.GameStatus.OfflineProductionSpeed;
+					EndedAway(leftSeconds);
 					// Ended while away: off, so the shop offers it again and later loads skip it.
 					State.active = false;
 					State.lastTime = -1;
                 }
             }
+        }
+
+        private void EndedAway(long leftSeconds)
+        {
+            // The seconds past the end (leftSeconds is zero or negative) earn the speed without this boost.
+            GameManager.Instance.deltaIncomeBoostMoney = (double)leftSeconds * (1 - 1 / DeltaMultipler) * GameManager.Instance.OperatorStatus.GameStatus.OfflineProductionSpeed;
         }
 
         private void OnLastTimeEnd()
