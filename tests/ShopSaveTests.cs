@@ -120,11 +120,12 @@ public class ShopSaveTests : WorldTest
         Assert.Equal(60, Chest);
     }
 
-    /// <summary>A boost with 14399 s left, away 26 h 4 s: the reward pays 14399 s boosted and the rest at the normal speed.</summary>
+    /// <summary>A boost with 14399 s left, away 26 h 4 s: the reminder counts the boosted speed, the
+    /// reward pays 14399 s boosted and the rest at the normal speed.</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void BoostEndingAwayPaysBothSpeeds(bool resume)
+    public void BoostEndingAwayPaysBothSpeedsAndRemindsAtTheBoostedSpeed(bool resume)
     {
         StartGame();
         Host.Send("AppUnityBridge", "_ChangeDiamonds", "150");
@@ -138,6 +139,7 @@ public class ShopSaveTests : WorldTest
             StartGame();
         }
         Host.Frame();
+        Assert.Equal(200 / 4L, Convert.ToInt64(AndroidArgs[Android.LastIndexOf("remindChestFull")][0]));
         Assert.Equal(14399 * 4 + (26 * 3600 + 4 - 14399) * 2, Host.Find("BackVideo2XPanel(Clone)").GetComponent<Dialog.BackVideo2XManager>().Number.ToDouble());
     }
 

@@ -200,9 +200,9 @@ namespace Module
 
         public long getChestFullIntervalTime()
         {
-            // This gives seconds until full at base speed. For example, (100 - 40) / 20 = 3. A
-            // production speed of zero is not guarded.
-            var intervalValue = (GameStatus.box_capacity - GameStatus.current_box_coins) / GameStatus.production_speed;
+            // Seconds until full at the idle speed the chest fills at while away. For example,
+            // (100 - 40) / 20 = 3. A production speed of zero is not guarded.
+            var intervalValue = (GameStatus.box_capacity - GameStatus.current_box_coins) / (GameStatus.production_speed * (Money) IdleRevenueMultiplier);
             return intervalValue.ToLong();
         }
 
