@@ -297,8 +297,7 @@ public class GameManager : MonoBehaviour
     {
         var mintues = _timeSpan.Minutes >= 10 ? string.Empty + _timeSpan.Minutes : "0" + _timeSpan.Minutes;
         var seconds = _timeSpan.Seconds >= 10 ? string.Empty + _timeSpan.Seconds : "0" + _timeSpan.Seconds;
-        // This uses the Hours component (0 to 23), not TotalHours.
-        return _timeSpan.Hours + ":" + mintues + ":" + seconds;
+        return (int)_timeSpan.TotalHours + ":" + mintues + ":" + seconds;
     }
 
     public bool HasEnoughMoney(MoneyNumber money)

@@ -107,6 +107,24 @@ public class FloatButtonTests : WorldTest
         Assert.Equal("+2/sec", Text("Float/FloatX2VideoContainer/CoolDown"));
     }
 
+    /// <summary>Seven videos give 28 h: the button and the more-cash panel count every whole day in the hours.</summary>
+    [Fact]
+    public void BoostCountdownPastADayShowsAllTheHours()
+    {
+        StartGame();
+        Host.Send("AppUnityBridge", "_InitDonaldConfig", "{\"video_accelerate_time_limit\":48}");
+        for (int i = 0; i < 7; i++)
+        {
+            Host.Send("FloatX2VideoContainer", "playResult", Boost);
+            Host.Tap("DoublePanel(Clone)/CloseBtn");
+            Host.Frame();
+        }
+        Host.Tap("Float/FloatX2VideoContainer/Button");
+        Host.Wait(1);
+        Assert.Equal("27h:59m", Text("Float/FloatX2VideoContainer/CoolDown"));
+        Assert.StartsWith("27:59:5", Text("DoublePanel(Clone)/MoreCash/MoreCashCoolDown"));
+    }
+
     /// <summary>A pause through the boost's end ends it at the resume: speed back, the button free.</summary>
     [Fact]
     public void PauseThroughTheBoostEndsIt()

@@ -121,7 +121,7 @@ public class ShopSaveTests : WorldTest
     }
 
     /// <summary>A boost with 14399 s left, away 26 h 4 s: the reminder counts the boosted speed, the
-    /// reward pays 14399 s boosted and the rest at the normal speed.</summary>
+    /// reward pays 14399 s boosted and the rest at the normal speed, the panel shows all the hours.</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -141,6 +141,7 @@ public class ShopSaveTests : WorldTest
         Host.Frame();
         Assert.Equal(200 / 4L, Convert.ToInt64(AndroidArgs[Android.LastIndexOf("remindChestFull")][0]));
         Assert.Equal(14399 * 4 + (26 * 3600 + 4 - 14399) * 2, Host.Find("BackVideo2XPanel(Clone)").GetComponent<Dialog.BackVideo2XManager>().Number.ToDouble());
+        Assert.Equal("You were offline for 26:00:04", Text("BackVideo2XPanel(Clone)/OfflineTime"));
     }
 
     static string CoolDown()

@@ -135,11 +135,10 @@ namespace FloatBtn
 		private void CountCooldown(TimeSpan _timeSpan ){
 			string m = _timeSpan.Minutes >= 10 ?  string.Empty +  _timeSpan.Minutes : "0" + _timeSpan.Minutes;
 			string s = _timeSpan.Seconds >= 10 ?  string.Empty +  _timeSpan.Seconds : "0" + _timeSpan.Seconds;
-			string h = _timeSpan.Hours >= 10 ? string.Empty + _timeSpan.Hours : "0" + _timeSpan.Hours;
+			string h = _timeSpan.TotalHours >= 10 ? string.Empty + (int)_timeSpan.TotalHours : "0" + (int)_timeSpan.TotalHours;
 	
-			// Shows "01h:05m" once an hour or more remains, else "04m:09s"; whole days are not
-			// shown.
-			FreeCoolDown.text = _timeSpan.Hours > 0 ? h + "h:" + m + "m"  : m + "m:" + s + "s";
+			// Shows "01h:05m" once an hour or more remains (whole days in the hours), else "04m:09s".
+			FreeCoolDown.text = _timeSpan.TotalHours >= 1 ? h + "h:" + m + "m"  : m + "m:" + s + "s";
 		}
 
 		private void CountFinish(){
@@ -193,7 +192,7 @@ namespace FloatBtn
 		{ 
 			string m = _timeSpan.Minutes >= 10 ?  string.Empty +  _timeSpan.Minutes : "0" + _timeSpan.Minutes;
 			string s = _timeSpan.Seconds >= 10 ?  string.Empty +  _timeSpan.Seconds : "0" + _timeSpan.Seconds;
-			string h = _timeSpan.Hours >= 10 ? string.Empty + _timeSpan.Hours : "0" + _timeSpan.Hours;
+			string h = _timeSpan.TotalHours >= 10 ? string.Empty + (int)_timeSpan.TotalHours : "0" + (int)_timeSpan.TotalHours;
 
 			if (FloatCoolDownCount != null) {
 				// Passes a timer text like "03:59:59" to anyone listening.
