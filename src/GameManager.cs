@@ -103,11 +103,7 @@ public class GameManager : MonoBehaviour
         MoneyNumber moneyReward = new MoneyNumber();
         if (IsGoodUser)
         {
-            // Good users earn offline speed times seconds plus the boost, on cold start as well as
-            // on resume.
-            moneyReward = OperatorStatus.GameStatus.OfflineProductionSpeed * pauseToResumeTime + deltaIncomeBoostMoney;
-            // The boost's correction from Load belongs to this start only, not to later resumes.
-            deltaIncomeBoostMoney = new MoneyNumber();
+            // Before the reward: a boost that ended while away sets its correction here.
             if (pauseToResume)
             {
                 if (PauseToResumeEvent != null)
@@ -115,6 +111,11 @@ public class GameManager : MonoBehaviour
                     PauseToResumeEvent(pauseToResumeTime);
                 }
             }
+            // Good users earn offline speed times seconds plus the boost, on cold start as well as
+            // on resume.
+            moneyReward = OperatorStatus.GameStatus.OfflineProductionSpeed * pauseToResumeTime + deltaIncomeBoostMoney;
+            // The boost's correction belongs to this count only, not to later resumes.
+            deltaIncomeBoostMoney = new MoneyNumber();
             // The 2x reward panel only appears after at least one minute away.
             if (pauseToResumeTime >= 60)
             {
@@ -296,8 +297,7 @@ public class GameManager : MonoBehaviour
     {
         var mintues = _timeSpan.Minutes >= 10 ? string.Empty + _timeSpan.Minutes : "0" + _timeSpan.Minutes;
         var seconds = _timeSpan.Seconds >= 10 ? string.Empty + _timeSpan.Seconds : "0" + _timeSpan.Seconds;
-        // This uses the Hours component (0 to 23), not TotalHours.
-        return _timeSpan.Hours + ":" + mintues + ":" + seconds;
+        return (int)_timeSpan.TotalHours + ":" + mintues + ":" + seconds;
     }
 
     public bool HasEnoughMoney(MoneyNumber money)
