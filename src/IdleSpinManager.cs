@@ -51,6 +51,8 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
 
     private TitleBar _titleBar;
 
+    private Vector3 _titleBarPosition;
+
     [HideInInspector]
     public FloatSpinBtn FloatSpinBtn;
 
@@ -78,16 +80,20 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
     {
         GameManager.Instance.CurrentPanel = Entity.TitleBar.CurrentPanel.IdleSpin;
         this._titleBar = GameManager.Instance.UiManager.TitleBar;
+        this._titleBarPosition = this._titleBar.transform.localPosition;
         this._titleBar.changeTitleBarLeft(false);
         this._titleBar.OnTitleBarLeftClick = new TitleBar.onTitleBarLeftClick(this.OnTitleBarLeftClick);
     }
 
     /// <summary>
     /// Clears the cooldown callback so the float button stops writing to this panel's label after
-    /// it is destroyed.
+    /// it is destroyed, and puts the title bar back where it stood when the panel opened (a spin
+    /// moves it up).
     /// </summary>
     private void OnTitleBarLeftClick()
     {
+        this._titleBar.GetComponent<TweenPosition>().enabled = false;
+        this._titleBar.transform.localPosition = this._titleBarPosition;
         this.FloatSpinBtn.FloatCoolDownCount = null;
         this._titleBar.OnTitleBarLeftClick = null;
         this._titleBar.changeTitleBarLeft(true);

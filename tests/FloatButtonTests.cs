@@ -72,6 +72,22 @@ public class FloatButtonTests : WorldTest
         Assert.Contains("quitUnityActivity", Android);
     }
 
+    /// <summary>The back key mid-spin closes the panel with the title bar where it stood before the panel opened.</summary>
+    [Fact]
+    public void BackKeyMidSpinPutsTheTitleBarBack()
+    {
+        StartGame();
+        Vector3 before = Host.Find("TitleBar").transform.localPosition;
+        Host.Tap("Float/FloatSpinContainer/Button");
+        Host.Wait(1);
+        Host.Tap("SpinContainer/StartBtn");
+        Host.Wait(2);
+        Back();
+        Host.Wait(2);
+        Assert.Null(GameObject.Find("IdleSpinPanel(Clone)"));
+        Assert.Equal(before, Host.Find("TitleBar").transform.localPosition);
+    }
+
     [Fact]
     public void VideoDoublesTheIdleSpeedUntilTheBoostEnds()
     {
