@@ -221,12 +221,12 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
     }
 
     /// <summary>
-    /// A gold spin first goes through the purchase flow, and the wheel starts only if that purchase
-    /// succeeds.
+    /// A gold spin first goes through the purchase flow, sent only while the wheel can turn, and the
+    /// wheel starts only if that purchase succeeds.
     /// </summary>
     private void OnStartBtnPress(GameObject go, bool state)
     {
-        if (state && !this.FloatSpinBtn.isFree)
+        if (state && !this.FloatSpinBtn.isFree && !this.WheelContainer._isRunning)
         {
             PurchaseInfo info = new PurchaseInfo
             {

@@ -88,6 +88,23 @@ public class FloatButtonTests : WorldTest
         Assert.Equal(before, Host.Find("TitleBar").transform.localPosition);
     }
 
+    /// <summary>Start taps while the free spin turns, its reward types out and the gold wheel slides in send no purchase.</summary>
+    [Fact]
+    public void NoGoldPurchaseWhileTheWheelCannotTurn()
+    {
+        StartGame();
+        PurchaseAnswer = true;
+        Host.Tap("Float/FloatSpinContainer/Button");
+        Host.Wait(1);
+        Host.Tap("SpinContainer/StartBtn");
+        foreach (float wait in new[] { 2f, 6f, 3.6f })
+        {
+            Host.Wait(wait);
+            Host.Tap("SpinContainer/StartBtn");
+        }
+        Assert.DoesNotContain("purchase", Android);
+    }
+
     [Fact]
     public void VideoDoublesTheIdleSpeedUntilTheBoostEnds()
     {
