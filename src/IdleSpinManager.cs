@@ -322,9 +322,9 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
         this._spinRewardList.changeSpinType(IdleSpin.IdleSpinType.gold);
         this._spinRewardList.changeSpinRewardList(this._goldRewardList);
         this.SpinContainer.ShowTweenPosition(true, IdleSpin.IdleSpinType.gold);
-        // Moves the gold shader's angle by the last slot the wheel stopped on, in 60 degree steps,
-        // so the highlight lines up with the wheel's current rotation.
-        AdjustAngle += this._SpinStopPosition * 60;
+        // Points the gold shader's angle at the slot the wheel last stopped on: slot 0's 75 degrees
+        // plus 60 a slot, since the wheel's stop angle is absolute, not added to the last one.
+        AdjustAngle = 75 + this._SpinStopPosition * 60;
     }
 
     private IEnumerator DelayAction(float dTime, Action callback)

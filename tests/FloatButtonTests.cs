@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Entity.TitleBar;
 using Libs.MoneyNumber;
 using Module;
@@ -18,6 +19,7 @@ public class FloatButtonTests : WorldTest
     [Fact]
     public void IdleSpinPaysTheFreeSpinThenOnePaidGoldSpin()
     {
+        UnityEngine.Random.InitState(1);
         StartGame();
         var money = new List<double>();
         GameManager.Instance.OnMoneyChanged += () => money.Add(Money());
@@ -47,6 +49,10 @@ public class FloatButtonTests : WorldTest
             else Host.Wait(8);
             Assert.Equal(paid ? 20 : 0, money.Count);
         }
+
+        // The gold wheel's highlight stands on the slot that paid the second spin (75 degrees on slot 0, 60 a slot).
+        var manager = Host.Find("IdleSpinPanel(Clone)").GetComponent<IdleSpinManager>();
+        Assert.Equal(75 + Slot() * 60, (int)typeof(IdleSpinManager).GetField("AdjustAngle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager));
     }
 
     [Theory]
@@ -252,9 +258,7 @@ public class FloatButtonTests : WorldTest
     {
         double before = Money();
         Host.Wait(7.5f);
-        float z = Host.Find("SpinContainer/WheelContainer").transform.localEulerAngles.z;
-        int slot = (int)Math.Round((360 - z) % 360 / 60);
-        double reward = (slot + 1) * hour;
+        double reward = (Slot() + 1) * hour;
         Assert.Equal(new MoneyNumber(reward).ToStringConvert(), Text("IdleSpinPanel(Clone)/RewardLabel"));
         money.Clear();
         Host.Wait(6.5f);
@@ -262,6 +266,8 @@ public class FloatButtonTests : WorldTest
         for (int i = 0; i < 20; i++) Assert.Equal(before + (i + 1) * reward / 20, money[i], 6);
     }
 
+    /// <summary>The slot the wheel stands on, 60 degrees a slot.</summary>
+    static int Slot() => (int)Math.Round((360 - Host.Find("SpinContainer/WheelContainer").transform.localEulerAngles.z) % 360 / 60);
     object[] Args(string method) => AndroidArgs[Android.LastIndexOf(method)];
     static double Money() => MinerGameDataCenter.Instance.GameStatus.CurrentMoney.ToDouble();
     static double Speed() => MinerGameDataCenter.Instance.GetCoinSpeed().ToDouble();
