@@ -51,6 +51,8 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
 
     private TitleBar _titleBar;
 
+    private Vector3 _titleBarPosition;
+
     [HideInInspector]
     public FloatSpinBtn FloatSpinBtn;
 
@@ -78,16 +80,20 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
     {
         GameManager.Instance.CurrentPanel = Entity.TitleBar.CurrentPanel.IdleSpin;
         this._titleBar = GameManager.Instance.UiManager.TitleBar;
+        this._titleBarPosition = this._titleBar.transform.localPosition;
         this._titleBar.changeTitleBarLeft(false);
         this._titleBar.OnTitleBarLeftClick = new TitleBar.onTitleBarLeftClick(this.OnTitleBarLeftClick);
     }
 
     /// <summary>
     /// Clears the cooldown callback so the float button stops writing to this panel's label after
-    /// it is destroyed.
+    /// it is destroyed, and puts the title bar back where it stood when the panel opened (a spin
+    /// moves it up).
     /// </summary>
     private void OnTitleBarLeftClick()
     {
+        this._titleBar.GetComponent<TweenPosition>().enabled = false;
+        this._titleBar.transform.localPosition = this._titleBarPosition;
         this.FloatSpinBtn.FloatCoolDownCount = null;
         this._titleBar.OnTitleBarLeftClick = null;
         this._titleBar.changeTitleBarLeft(true);
@@ -215,12 +221,12 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
     }
 
     /// <summary>
-    /// A gold spin first goes through the purchase flow, and the wheel starts only if that purchase
-    /// succeeds.
+    /// A gold spin first goes through the purchase flow, sent only while the wheel can turn, and the
+    /// wheel starts only if that purchase succeeds.
     /// </summary>
     private void OnStartBtnPress(GameObject go, bool state)
     {
-        if (state && !this.FloatSpinBtn.isFree)
+        if (state && !this.FloatSpinBtn.isFree && !this.WheelContainer._isRunning)
         {
             PurchaseInfo info = new PurchaseInfo
             {
@@ -316,9 +322,9 @@ public class IdleSpinManager : UnityEngine.MonoBehaviour
         this._spinRewardList.changeSpinType(IdleSpin.IdleSpinType.gold);
         this._spinRewardList.changeSpinRewardList(this._goldRewardList);
         this.SpinContainer.ShowTweenPosition(true, IdleSpin.IdleSpinType.gold);
-        // Moves the gold shader's angle by the last slot the wheel stopped on, in 60 degree steps,
-        // so the highlight lines up with the wheel's current rotation.
-        AdjustAngle += this._SpinStopPosition * 60;
+        // Points the gold shader's angle at the slot the wheel last stopped on: slot 0's 75 degrees
+        // plus 60 a slot, since the wheel's stop angle is absolute, not added to the last one.
+        AdjustAngle = 75 + this._SpinStopPosition * 60;
     }
 
     private IEnumerator DelayAction(float dTime, Action callback)
