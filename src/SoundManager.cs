@@ -7,7 +7,8 @@ public class SoundManager : Singleton<SoundManager> {
 
     /// <summary>
     /// Every play method plays through this one source, so it must be assigned by one of the init
-    /// methods before any sound is requested.
+    /// methods before any sound is requested. Once found it is kept: muting deactivates GameSound,
+    /// and Find does not see inactive objects.
     /// </summary>
     private AudioSource menuAnceSound;
     private AudioClip btnDown;
@@ -38,7 +39,7 @@ public class SoundManager : Singleton<SoundManager> {
     /// so a play method whose clip was never loaded plays nothing.
     /// </summary>
     public void init() {
-        menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
+        if (menuAnceSound == null) menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
         btnDown = Resources.Load<AudioClip>("Sounds/spin_button_down"); 
         btnUp = Resources.Load<AudioClip>("Sounds/spin_button_up");
         btnNotWork = Resources.Load<AudioClip>("Sounds/spin_button_not_work"); 
@@ -53,13 +54,13 @@ public class SoundManager : Singleton<SoundManager> {
     /// Loads only the wheel tick and coin-appear clips that the opening prize wheel uses.
     /// </summary>
     public void initStartSpin() {
-        menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
+        if (menuAnceSound == null) menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
         spinTick = Resources.Load<AudioClip>("Sounds/spin_tick_sound"); 
         coin_appear = Resources.Load<AudioClip>("Sounds/donald/coin_appear");
     }
 
     public void initSpin() {
-        menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
+        if (menuAnceSound == null) menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
         btnDown = Resources.Load<AudioClip>("Sounds/spin_button_down"); 
         btnUp = Resources.Load<AudioClip>("Sounds/spin_button_up"); 
         btnNotWork = Resources.Load<AudioClip>("Sounds/spin_button_not_work"); 
@@ -67,7 +68,7 @@ public class SoundManager : Singleton<SoundManager> {
     }
 
     public void initSlot() {
-        menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
+        if (menuAnceSound == null) menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
         btnDown = Resources.Load<AudioClip>("Sounds/spin_button_down"); 
         btnUp = Resources.Load<AudioClip>("Sounds/spin_button_up"); 
         btnNotWork = Resources.Load<AudioClip>("Sounds/spin_button_not_work"); 
@@ -82,7 +83,7 @@ public class SoundManager : Singleton<SoundManager> {
     /// can mute on its own.
     /// </summary>
     public void initDonald() {
-        menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
+        if (menuAnceSound == null) menuAnceSound = GameObject.Find ("GameSound").GetComponent<AudioSource> ();
         spinTick = Resources.Load<AudioClip>("Sounds/spin_tick_sound"); 
         AppStart = Resources.Load<AudioClip>("Sounds/donald/AppStart");
         buy_upgrade = Resources.Load<AudioClip>("Sounds/donald/buy_upgrade");

@@ -321,5 +321,13 @@ public class ShopSaveTests : WorldTest
         Assert.NotNull(GameObject.Find("Video2XPanel(Clone)"));
 
         Assert.Throws<FormatException>(() => Host.Send("AppUnityBridge", "_AddExtraBoxCoins", "ten"));
+
+        // Muted, a mini-game keeps the silent sound source it has.
+        Host.Send("AppUnityBridge", "_ChangeDonaldBgMusic", "false");
+        Host.Send("AppUnityBridge", "_ChangeScene", "Spin");
+        Host.Wait(0.7f);
+        Host.Tap("GameStart/BtnMiddle");
+        Assert.Contains("doGameStartClick", Android);
+        Assert.DoesNotContain("spin_button_down", Sounds);
     }
 }
