@@ -76,8 +76,7 @@ public class ConsumptionItemUI : BaseShaderItem
         {
             this.template = CurConsumption.desc;
             this.ProductSpeedChange(GameManager.Instance.OperatorStatus.GetCoinSpeed());
-            // Keeps the amount and text in step with production speed; no matching unsubscribe
-            // appears in OnDestroy.
+            // Keeps the amount and text in step with production speed; OnDestroy unsubscribes.
             GameManager.Instance.OperatorStatus.productSpeedRaised += this.ProductSpeedChange;
         }
         else
@@ -93,6 +92,7 @@ public class ConsumptionItemUI : BaseShaderItem
 
     void OnDestroy()
     {
+        GameManager.Instance.OperatorStatus.productSpeedRaised -= this.ProductSpeedChange;
         if (CurConsumption.name.Equals("Income Boost"))
         {
             // Assumes the "Income Boost" asset implements IHolderProduct, or this is null and the
