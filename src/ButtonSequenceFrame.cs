@@ -30,7 +30,6 @@ public class ButtonSequenceFrame : MonoBehaviour {
         }
         else
         {
-            delayTimeCopy = delayTime;
             if (Time.deltaTime < tickTimeCopy)
             {
                 tickTimeCopy -= Time.deltaTime;
@@ -44,6 +43,7 @@ public class ButtonSequenceFrame : MonoBehaviour {
                 }
                 _mSpriteScript.spriteName = prefixName + _spritePos;
                 tickTimeCopy = m_TickTime;
+                delayTimeCopy = delayTime;
                 _spritePos++;
             }
         }
