@@ -107,12 +107,13 @@ public class GameSceneManager : MonoBehaviour {
 
 		Debug.Log ("Load Complete");
 
-		// Half a second pause before activation and the host callback.
+		// Half a second pause before activation; the host callback comes once the new scene is
+		// active, when this object is already gone with the old one.
 		yield return new WaitForSeconds(0.5f);
 
 		_loadSceneAsyncWithMode.allowSceneActivation = true;
 
-		AppUnityBridge.Instance._OnSceneLoaded ();
+		_loadSceneAsyncWithMode.completed += delegate { AppUnityBridge.Instance._OnSceneLoaded (); };
 	}
 
 	#endregion

@@ -312,8 +312,7 @@ namespace UnityEngine
                 {
                     loads.Remove(op);
                     LoadSceneNow(op.sceneName);
-                    op.progress = 1f;
-                    op.isDone = true;
+                    op.Complete();
                 }
             }
             if (pendingScene != null)
@@ -556,6 +555,15 @@ namespace UnityEngine
         public float progress { get; internal set; }
         /// <summary>While false, progress stops at 0.9 and the scene waits.</summary>
         public bool allowSceneActivation { get; set; } = true;
+        /// <summary>Runs once the scene is active.</summary>
+        public event Action<AsyncOperation> completed;
+
+        internal void Complete()
+        {
+            progress = 1f;
+            isDone = true;
+            completed?.Invoke(this);
+        }
     }
 }
 
