@@ -90,9 +90,9 @@ public class PanelGuide : MonoBehaviour
 		if (_callbackPress != null) {
 			_callbackPress (go, state);
 		}
-		// Only the press-down counts as a click; the release is passed on but does not advance the
-		// guide.
-		if (state) {
+		// The press is passed on; the release counts as the click that advances the guide and
+		// removes the copy, so the original handler sees both.
+		if (!state) {
 			onCopyBtnClick (go);
 		}
 	}

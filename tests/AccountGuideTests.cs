@@ -108,7 +108,8 @@ public class AccountGuideTests : WorldTest
         WaitNextStep();
         Assert.True(TapStep("Tabs/tab2", "obama").activeSelf);
         Assert.Equal("tab_2_active", Host.Find("Tabs/tab2").GetComponent<UISprite>().spriteName);
-        // The step after the fourth comes at once.
+        // The step after the fourth comes at once: the next frame after the release.
+        Host.Frame();
         TapStep("Items/Grid/BussinessItem(Clone)/Button", "hillary");
         Assert.Equal("Lv.1", Host.Find("Items/Grid").transform.GetChild(1).Find("Level").GetComponent<UILabel>().text);
 
