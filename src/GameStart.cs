@@ -144,8 +144,10 @@ public class GameStart : MonoBehaviour
 
 		_tweenRotation.Play (true);
 
-		// The stop spin replaces the free spin: its tween is destroyed and its flag cleared.
+		// The stop spin replaces the free spin and the last stop spin: their tweens are destroyed
+		// and the free spin's flag cleared.
 		UnityEngine.Object.Destroy (_nowTweenRotation2);
+		UnityEngine.Object.Destroy (_nowTweenRotation1);
 		_isRunning2 = false;
 		_nowTweenRotation1 = _tweenRotation;
 	}
