@@ -100,8 +100,12 @@ public class MoneyUserTests : WorldTest
         Assert.Equal(chest, status.current_box_coins.ToInt());
         Assert.Equal(0, status.CurrentMoney.ToInt());
         Assert.DoesNotContain("checkShowBigWin", Android);
+        // A second collect while the coins land: one check for both, once all have landed.
+        Host.Wait(0.3f);
+        int again = status.current_box_coins.ToInt();
+        Host.Tap("Collect Button");
         Host.Wait(2.5f);
-        Assert.Equal(chest.ToString(), AndroidArgs[Android.IndexOf("checkShowBigWin")][0]);
+        Assert.Equal(new object[] { (chest + again).ToString() }, AndroidArgs.Where((a, i) => Android[i] == "checkShowBigWin").Select(a => a[0]));
     }
 
     [Fact]

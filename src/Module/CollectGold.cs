@@ -17,7 +17,7 @@ namespace Module
         private int currentClick;
         private int FlipCount;
         private int currentFlipCount;
-        private Money BoxCoinsCopy;
+        private Money BoxCoinsCopy = 0;
 
         private void Start()
         {
@@ -95,8 +95,8 @@ namespace Module
                     expect_reward = money.ToInt()
                 };
                 // This is kept so that the final coin of the shower can report the amount to the
-                // host.
-                BoxCoinsCopy = money;
+                // host, added to that of a shower still landing.
+                BoxCoinsCopy += money;
                 MinerGameDataCenter.Instance._CollectMiner(minerGameCollectInfo);
             }
         }
@@ -110,9 +110,11 @@ namespace Module
             Money moneyNumber = gameStatusCurrentBoxCoins / MinerGameDataCenter.Instance.GameStatus.box_capacity;
             Money flipCount = moneyNumber * 100 <= 3 ? 3 : moneyNumber * 100;
             flipCount = flipCount >= 100 ? 100 : flipCount;
-            // The total is stored so OnFliped can tell when the last coin lands.
-            FlipCount = flipCount.ToInt();
-            for (int i = 0; i < flipCount; i++)
+            // Added to the coins still in flight, so OnFliped can tell when the last coin of every
+            // shower lands.
+            FlipCount += flipCount.ToInt();
+            // As many coins as counted: a fractional count would launch one more than FlipCount.
+            for (int i = 0; i < flipCount.ToInt(); i++)
             {
                 // The start times are spread over 0 to 1.2 seconds so coins do not all launch in
                 // the same frame.
@@ -152,14 +154,15 @@ namespace Module
         public void OnFliped(GameObject obj1)
         {
             currentFlipCount++;
-            // Only the last coin of a host-reported shower triggers the big-win check. For good
-            // users the counters are never reset here.
+            // Only the last coin in flight of host-reported showers triggers the big-win check, with
+            // their amounts together. For good users the counters are never reset here.
             if (currentFlipCount == FlipCount && !GameManager.Instance.IsGoodUser &&
                 BoxCoinsCopy.ToInt() != 0)
             {
                 AppUnityBridge.Instance._CheckShowBigWin(BoxCoinsCopy.ToInt());
                 currentFlipCount = 0;
                 FlipCount = 0;
+                BoxCoinsCopy = 0;
             }
             DestroyImmediate(obj1);
         }
