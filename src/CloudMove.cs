@@ -20,8 +20,8 @@ public class CloudMove : MonoBehaviour {
 
     public void changeMoveSpeed(string speed)
     {
-        // Parsed with the current culture; a non-number throws.
-        _moveSpeed = Convert.ToSingle(speed);
+        // Parsed with a dot for decimals, whatever the device's locale; a non-number throws.
+        _moveSpeed = Convert.ToSingle(speed, System.Globalization.CultureInfo.InvariantCulture);
     }
 
 	void Start () {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Entity.Game.Prop;
 using Entity.Prop;
@@ -298,8 +299,18 @@ public class ShopSaveTests : WorldTest
     public void J21_HostCommandsChangeChestMoneyDiamondsMusicAndConfig()
     {
         StartGame();
-        Host.Send("AppUnityBridge", "_AddExtraBoxCoins", "30");
-        Host.Send("AppUnityBridge", "_AddExtraCurMoney", "250");
+        // Decimals come with a dot, also on a device whose locale writes a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Host.Send("AppUnityBridge", "_AddExtraBoxCoins", "30.4");
+            Host.Send("AppUnityBridge", "_AddExtraCurMoney", "250.4");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Host.Send("AppUnityBridge", "_ChangeDiamonds", "300");
         Host.Frame();
         Assert.Equal("Speed: 2 Coins/s\nChest: 30/200", Text("StatusDesc"));

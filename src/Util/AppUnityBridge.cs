@@ -288,9 +288,9 @@ namespace Util
          */
         public void _AddExtraBoxCoins(string reward)
         {
-            // The reward is parsed with the device culture, so "1.5" reads differently across
-            // locales. A non-number throws FormatException.
-            GameManager.Instance.OperatorStatus.AddBoxCoins((Libs.MoneyNumber.MoneyNumber)double.Parse(reward));
+            // The reward is parsed with a dot for decimals, whatever the device's locale. A
+            // non-number throws FormatException.
+            GameManager.Instance.OperatorStatus.AddBoxCoins((Libs.MoneyNumber.MoneyNumber)double.Parse(reward, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /**
@@ -299,7 +299,7 @@ namespace Util
         public void _AddExtraCurMoney(string reward)
         {
             // Same parsing rule as _AddExtraBoxCoins.
-            GameManager.Instance.AddExtraMoney((Libs.MoneyNumber.MoneyNumber)double.Parse(reward));
+            GameManager.Instance.AddExtraMoney((Libs.MoneyNumber.MoneyNumber)double.Parse(reward, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /**
