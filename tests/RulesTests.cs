@@ -17,10 +17,10 @@ public class RulesTests : WorldTest
     [InlineData(999, 0, "999", "999", "999")]
     [InlineData(9999.6, 0, "10000", "10000", "10000")]
     [InlineData(10000, 1, "10k", "10k", "10,000")]
-    [InlineData(23456, 1, "23.46k", "23k", "23,000")]
+    [InlineData(23456, 1, "23.46k", "23k", "23,456")]
     [InlineData(1000000, 2, "1M", "1M", "1,000k")]
-    [InlineData(12345678, 2, "12.35M", "12M", "12,000k")]
-    [InlineData(1.5e12, 4, "1.5T", "2T", "2,000B")]
+    [InlineData(12345678, 2, "12.35M", "12M", "12,346k")]
+    [InlineData(1.5e12, 4, "1.5T", "2T", "1,500B")]
     public void MoneyNumberTiersAndTexts(double value, int per, string text, string round0, string convert)
     {
         var money = new MoneyNumber(value);

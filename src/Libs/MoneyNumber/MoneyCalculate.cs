@@ -30,7 +30,8 @@ namespace Libs.MoneyNumber
         {
             double firstRealTerm = (sum / firstTerm).ToDouble();
             double logTerm = firstRealTerm * (ratio - 1) + 1;
-            return (int)Math.Log(logTerm, ratio);
+            // A tolerance keeps an exact power, such as log10(1000), from landing just below 3.
+            return (int)(Math.Log(logTerm, ratio) + 1e-9);
         }
     }
 }

@@ -129,9 +129,9 @@ namespace Libs.MoneyNumber
 
         public string ToStringConvert()
         {
-            // Shows one tier lower with thousands separators. For example, 12.35 M becomes
-            // 12,000k, because the mantissa is rounded before scaling.
-            return per > 0 ? (System.Math.Round(number, 0) * System.Math.Pow(10, 3)).ToString("###,###") + _UnitDictionary[per - 1] : ToStringRound0();
+            // Shows one tier lower with thousands separators, from the real value rather than the
+            // rounded mantissa. For example, 12345678 (12.35M) becomes 12,346k.
+            return per > 0 ? System.Math.Round(realNumber / System.Math.Pow(10, 3 * (per - 1)), 0).ToString("###,###") + _UnitDictionary[per - 1] : ToStringRound0();
         }
 
         public double number;
