@@ -91,8 +91,9 @@ namespace FloatBtn
 			// leaves 2600 s.
 			double lastTime = _lastTime - s ;
 
-			// When away time covers the saved time, the button becomes free.
-			if (lastTime > 0) {
+			// When away time covers the saved time (all but a fraction of a second), the button
+			// becomes free.
+			if ((long)lastTime > 0) {
 				_lastTime =(long)lastTime;
 				if (_lastTime > 0) {
 					//继续倒计时 

@@ -33,6 +33,13 @@ namespace Module
             GameManager.Instance.OperatorStatus.OnGamePause += onChestFull;
         }
 
+        private void OnDestroy()
+        {
+            GameManager.Instance.OperatorStatus.gameStartEvent -= onGameStart;
+            GameManager.Instance.OperatorStatus.chestFullEvent -= onChestFull;
+            GameManager.Instance.OperatorStatus.OnGamePause -= onChestFull;
+        }
+
         void onGameStart()
         {
             handPositionTween.enabled = true;

@@ -16,6 +16,7 @@ namespace Util
             }
             StreamReader streamReader = new StreamReader(jsonFilePath);
             string json = streamReader.ReadToEnd();
+            streamReader.Close();
             // An empty file also gives default(T).
             if (json.Length > 0)
             {
