@@ -16,6 +16,7 @@ namespace Module
         public GameObject light;
 
         List<TweenAlpha> _tweenAlphas = new List<TweenAlpha>();
+        Coroutine _hideLight;
 
         /// <summary>
         /// The value passed in is "maskSprite" or "maskSprite,lightSprite", and the light sprite is
@@ -37,8 +38,8 @@ namespace Module
         }
 
         /// <summary>
-        /// Adds a 0.5 s fade tween but plays the existing one, and after 0.5 s it removes every
-        /// added tween and hides the light.
+        /// Adds a 0.5 s fade tween but plays the existing one, and 0.5 s after the last call it
+        /// removes every added tween and hides the light.
         /// </summary>
         public void showLight()
         {
@@ -51,7 +52,8 @@ namespace Module
             newTweenAlpha.animationCurve = tweenAlpha.animationCurve;
             _tweenAlphas.Add(newTweenAlpha);
             tweenAlpha.PlayForward();
-            StartCoroutine(DelayAction(0.5f, () =>
+            if (_hideLight != null) StopCoroutine(_hideLight);
+            _hideLight = StartCoroutine(DelayAction(0.5f, () =>
             {
                 if (null != _tweenAlphas)
                 {

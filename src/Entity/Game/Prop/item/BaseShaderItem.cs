@@ -17,6 +17,7 @@ namespace Entity.Game.Prop.item
         public GameObject IconLight, BtnLight;
         
         private List<TweenAlpha> _tweenAlphas = new List<TweenAlpha>();
+        private List<TweenAlpha> _btnTweenAlphas = new List<TweenAlpha>();
 
         protected void showIconLight()
         {
@@ -45,8 +46,7 @@ namespace Entity.Game.Prop.item
                             Destroy(tweenAlpha);
                         }
                     }
-                    // Both lights share one list, so whichever cleanup runs first destroys the
-                    // other light's added tween too.
+                    // The button light keeps its own list, so this cleanup leaves its tween alone.
                     _tweenAlphas.Clear();
                     IconLight.SetActive(false);
                 }));
@@ -64,19 +64,19 @@ namespace Entity.Game.Prop.item
                 dymTA.to = 0;
                 dymTA.duration = 0.3f;
                 dymTA.animationCurve = originTA.animationCurve;
-                _tweenAlphas.Add(dymTA);
+                _btnTweenAlphas.Add(dymTA);
                 originTA.PlayForward();
                 // The button flash lasts 0.4 s, longer than the icon flash.
                 StartCoroutine(DelayAction(0.4f, () =>
                 {
-                    if (_tweenAlphas != null)
+                    if (_btnTweenAlphas != null)
                     {
-                        foreach (var tweenAlpha in _tweenAlphas)
+                        foreach (var tweenAlpha in _btnTweenAlphas)
                         {
                             Destroy(tweenAlpha);
                         }
                     }
-                    _tweenAlphas.Clear();
+                    _btnTweenAlphas.Clear();
                     BtnLight.SetActive(false);
                 }));
             }
