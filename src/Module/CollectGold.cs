@@ -110,11 +110,11 @@ namespace Module
             Money moneyNumber = gameStatusCurrentBoxCoins / MinerGameDataCenter.Instance.GameStatus.box_capacity;
             Money flipCount = moneyNumber * 100 <= 3 ? 3 : moneyNumber * 100;
             flipCount = flipCount >= 100 ? 100 : flipCount;
-            // Added to the coins still in flight, so OnFliped can tell when the last coin of every
-            // shower lands.
-            FlipCount += flipCount.ToInt();
-            // As many coins as counted: a fractional count would launch one more than FlipCount.
-            for (int i = 0; i < flipCount.ToInt(); i++)
+            // Whole coins, launched and counted alike. Added to the coins still in flight, so
+            // OnFliped can tell when the last coin of every shower lands.
+            int coins = flipCount.ToInt();
+            FlipCount += coins;
+            for (int i = 0; i < coins; i++)
             {
                 // The start times are spread over 0 to 1.2 seconds so coins do not all launch in
                 // the same frame.
